@@ -1,0 +1,215 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Security.Permissions;
+using System.Text;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Newtonsoft.Json;
+
+namespace revitPlugIn
+{
+	/// <summary>
+	/// Manual mode means Revit opens no transaction for this command, and this command changes
+	/// nothing in the model.
+	/// </summary>
+	[Transaction(TransactionMode.Manual)]
+	internal class aboutUsing : IExternalCommand
+	{
+		public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+		{
+			about instance = about.GetInstance();
+			// The relative name resolves against the Revit process working directory.
+			resources resources = instance.parseResourcesJson("resources.json");
+			return Result.Succeeded;
+		}
+	}
+
+	public partial class ChangePage : Window
+	{
+		private ExecuteEventHandler _executeEventHandler;
+		private ExternalEvent _externalEvent;
+		internal string finallyFileName;
+		private string outPutPath;
+		private string outDirectory;
+		public ProgressPage progressPage;
+		public UIDocument uidoc;
+		public Document doc;
+		public static List<System.Windows.Controls.CheckBox> viewsList = new List<System.Windows.Controls.CheckBox>();
+		public static List<ElementId> viewsIdArray = new List<ElementId>();
+		public static List<System.Windows.Controls.CheckBox> drawingList = new List<System.Windows.Controls.CheckBox>();
+		public List<View> viewSheet;
+		public List<View> viewStructural;
+		public List<View> viewFloor;
+		public List<View> viewCeiling;
+		public List<View> viewBuildingSection;
+		public List<View> viewBuildingElevation;
+		public static List<View> checkedListDrawing = new List<View>();
+		public static CheckTreeViewItem item1;
+		public static string pluginVersion;
+		private parameterConfig parameterConfig;
+		private static ChangePage _instance;
+		private ComboBoxItem cbItem;
+
+		/// <summary>
+		/// The arguments are used only on the first call. Later calls return the existing window
+		/// and ignore them.
+		/// </summary>
+		public static ChangePage GetInstance(ExecuteEventHandler executeEventHandler, ExternalEvent externalEvent)
+		{
+			if (ChangePage._instance == null)
+			{
+				ChangePage._instance = new ChangePage(executeEventHandler, externalEvent);
+			}
+			return ChangePage._instance;
+		}
+
+		public ChangePage()
+		{
+			this.InitializeComponent();
+		}
+
+		public ChangePage(ExecuteEventHandler executeEventHandler, ExternalEvent externalEvent)
+		{
+			this.InitializeComponent();
+			this._executeEventHandler = executeEventHandler;
+			this._externalEvent = externalEvent;
+		}
+
+		/// <summary>
+		/// Owning the Forge window keeps it in front of this page, and it closes when this page
+		/// closes.
+		/// </summary>
+		private void btn3_Click(object sender, RoutedEventArgs e)
+		{
+			Forge forge = new Forge();
+			forge.Owner = this;
+			forge.Show();
+		}
+
+		/// <summary>
+		/// The window is hidden, not closed, so _instance stays set and GetInstance returns the
+		/// same window with its current state.
+		/// </summary>
+		private void btn2_Click(object sender, RoutedEventArgs e)
+		{
+			this.Visibility = System.Windows.Visibility.Hidden;
+		}
+
+		/// <summary>
+		/// Clearing the instance lets the next GetInstance build a new window, since a closed WPF
+		/// window cannot be shown again.
+		/// </summary>
+		private void Window_Closed(object sender, EventArgs e)
+		{
+			ChangePage._instance = null;
+		}
+
+		/// <summary>
+		/// Reading also normalises the file on disk. schedule is always 1, and 0 or 2 in
+		/// spaceManagent, roomManagent or isInstance becomes 0. For example, isInstance 2 is saved
+		/// as 0 and 1 stays 1.
+		/// </summary>
+		private static parameterConfig parseParameterConfig(string jsonPath)
+		{
+			StreamReader streamReader = new StreamReader(jsonPath);
+			string @string = Encoding.UTF8.GetString(File.ReadAllBytes(jsonPath));
+			streamReader.Close();
+			parameterConfig parameterConfig = JsonConvert.DeserializeObject<parameterConfig>(@string);
+			parameterConfig.schedule = 1;
+			bool flag = parameterConfig.spaceManagent == 0 || parameterConfig.spaceManagent == 2;
+			if (flag)
+			{
+				parameterConfig.spaceManagent = 0;
+			}
+			bool flag2 = parameterConfig.roomManagent == 0 || parameterConfig.roomManagent == 2;
+			if (flag2)
+			{
+				parameterConfig.roomManagent = 0;
+			}
+			bool flag3 = parameterConfig.isInstance == 0 || parameterConfig.isInstance == 2;
+			if (flag3)
+			{
+				parameterConfig.isInstance = 0;
+			}
+			WriteParameterConfig(parameterConfig, jsonPath);
+			return parameterConfig;
+		}
+
+		private static void WriteParameterConfig(parameterConfig beanParameterConfig, string jsonPath)
+		{
+			// FileMode.Create truncates an existing file first, so if a later step throws, the
+			// config is left empty or partial.
+			FileStream fileStream = new FileStream(jsonPath, FileMode.Create, FileAccess.Write);
+			string s = JsonConvert.SerializeObject(beanParameterConfig, Newtonsoft.Json.Formatting.Indented);
+			byte[] bytes = Encoding.UTF8.GetBytes(s);
+			fileStream.Write(bytes, 0, bytes.Length);
+			fileStream.Close();
+		}
+	}
+
+	public class CheckTreeViewItem : TreeViewItem
+	{
+		public CheckTreeViewItem()
+		{
+			this._header = new System.Windows.Controls.CheckBox();
+			base.Header = this._header;
+			// The parent's checked state goes only to direct children. Setting IsChecked in code
+			// raises no Click, so grandchildren keep their state. item1 ends up as the last child.
+			this._header.Click += delegate (object sender, RoutedEventArgs e)
+			{
+				foreach (object obj in base.Items)
+				{
+					CheckTreeViewItem checkTreeViewItem = obj as CheckTreeViewItem;
+					if (checkTreeViewItem != null)
+					{
+						checkTreeViewItem._header.IsChecked = this._header.IsChecked;
+						ChangePage.item1 = checkTreeViewItem;
+					}
+				}
+			};
+		}
+
+		/// <summary>
+		/// This hides TreeViewItem.Header. base.Header keeps the CheckBox, and this property reads
+		/// and writes the CheckBox content.
+		/// </summary>
+		public object Header
+		{
+			get
+			{
+				return this._header.Content;
+			}
+			set
+			{
+				this._header.Content = value;
+			}
+		}
+		public System.Windows.Controls.CheckBox _header;
+	}
+
+	public static class DispatcherHelper
+	{
+		/// <summary>
+		/// This runs a nested dispatcher loop until ExitFrames runs. ExitFrames is queued at Normal
+		/// priority, so only work already queued at Normal or higher runs before the loop exits.
+		/// </summary>
+		[SecurityPermissionAttribute(SecurityAction.Demand, Flags = SecurityPermissionFlag.UnmanagedCode)]
+		public static void DoEvents()
+		{
+			DispatcherFrame dispatcherFrame = new DispatcherFrame();
+			Dispatcher.CurrentDispatcher.BeginInvoke(new DispatcherOperationCallback(ExitFrames), dispatcherFrame);
+			Dispatcher.PushFrame(dispatcherFrame);
+		}
+
+		private static object ExitFrames(object frame)
+		{
+			((DispatcherFrame)frame).Continue = false;
+			return null;
+		}
+	}
+}

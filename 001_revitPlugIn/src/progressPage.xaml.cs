@@ -1,0 +1,107 @@
+using Autodesk.Revit.UI;
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using revitPlugIn;
+using System;
+using Exporter;
+using System.ComponentModel;
+using System.ComponentModel.Design;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace revitPlugIn
+{
+    /// <summary>
+    /// progressPage.xaml 的交互逻辑
+    /// </summary>
+    public partial class ProgressPage : Window
+    {
+        public ProgressPage()
+        {
+            InitializeComponent();
+        }
+        public void AddProgress()
+        {
+            // Resets the bar so the window can be shown again for another run.
+            progressBar1.Value = 0;
+           
+        }
+
+
+
+        private void button1_Click(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
+        
+        
+        private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            e.Cancel = false;
+            Hide();
+        }
+
+
+        /// <summary>
+        /// 进度条
+        /// </summary>
+        public void UpdataUIStatus(int step, string context)
+        {
+           // WPF clamps Value to the bar's range (0–100 by default), so steps that add up past the
+           // maximum leave the bar at the maximum.
+           progressBar1.Value += step;
+            label1.Content = (int)(progressBar1.Value * 100);
+            label2.Content = context;
+            
+        }
+
+        
+        private void worker_ProgressChanged(object sender, ProgressChangedEventArgs e)
+        {
+
+        }
+
+        public void progressChanged(object sender, ValueEventArgs e)
+        {
+            label3.Content = e.value.ToString();
+        }
+    }
+
+    /// <summary>
+    /// Manual mode leaves opening any transaction to the command itself.
+    /// </summary>
+    [TransactionAttribute(TransactionMode.Manual)]//开启执行外部命令
+    public class WpfPageUsing : IExternalCommand
+    {
+        public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+        {
+            return Result.Succeeded;
+        }
+    }
+    public class ExecuteEventHandler : IExternalEventHandler
+    {
+        //外部事件的名称
+        public string Name { get; private set; }
+        //执行的Action
+        public Action<UIApplication> ExecuteAction { get; set; }
+
+        public ExecuteEventHandler(string name)
+        {
+            Name = name;
+        }
+
+        public void Execute(UIApplication app)
+        {
+            // Revit calls this on its API thread when the external event is raised; with no
+            // ExecuteAction set, nothing runs.
+            ExecuteAction?.Invoke(app);
+        }
+
+        public string GetName()
+        {
+            return Name;
+        }
+
+    }
+
+}

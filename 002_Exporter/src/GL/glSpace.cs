@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Generic;
+
+using OutPut;
+using Autodesk.Revit.DB;
+using Newtonsoft.Json;
+using Exporter;
+
+namespace GL
+{
+    public class glSpace
+    {
+        public string Number { get; set; }
+        public string Name { get; set; }
+        public string LevelId { get; set; }
+        public string LevelName { get; set; }
+        //每个子模型的包围盒
+        public float[] BBox { get; set; }
+        public float Area { get; set; }
+        public float[] Location { get; set; }
+        public string Id { get; set; }
+        public string Guid { get; set; }
+
+        //其他属性和参数
+        public List<glParameter> parameters { get; set; }
+
+        /// <summary>
+        /// parameters starts as an empty list, never null.
+        /// </summary>
+        public glSpace()
+        {
+            parameters = new List<glParameter>();
+        }
+
+        /// <summary>
+        /// Equal only when the other object is a glSpace with the same Id string; two null Ids
+        /// count as equal.
+        /// </summary>
+        public override bool Equals(object a)
+        {
+            glSpace space = a as glSpace;
+            bool ret = (space != null && Id == space.Id);
+            return ret;
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}
