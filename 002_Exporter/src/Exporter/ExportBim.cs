@@ -25,4 +25,8 @@ namespace Exporter
         }
 
     }
+
+    public static class Dir_geometry
+    {
+    }
 }

@@ -136,6 +136,7 @@ namespace Exporter
             if (HsIds.Contains(CurrentDocument.GetElement(elementId).UniqueId)) return RenderNodeAction.Skip;
             if (CurrentDocument.GetElement(elementId) is Level|| CurrentDocument.GetElement(elementId) is HostObject || CurrentDocument.GetElement(elementId) is Grid)
             {
+                m_element = CurrentDocument.GetElement(elementId);
                 return RenderNodeAction.Proceed;
             }
             else
@@ -389,7 +390,7 @@ namespace Exporter
 
                             var node = new glNode();
                             mesh.index = 0;
-                            node.mtlIndex = getMaterial(mesh.indices, mesh.mtl_k - 1);
+                            node.mtlIndex = getMaterial(mesh.indices, mesh.mtl_k);
                             mesh.asNodeOf(node);
                             node.SetTransform(parentTransform);
                             int linkID = instance.linkID;

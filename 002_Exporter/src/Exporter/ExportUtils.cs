@@ -76,6 +76,11 @@ namespace Exporter
     /// </summary>
     class MultiGrid : GridResult
     {
+        public MultiGrid(string labelName, gridType type, LabelSide labelSide, bool isCyclic)
+            : base(labelName, type, labelSide, isCyclic)
+        {
+        }
+
         public List<GridResult> Grids { get; set; }
     }
 }

@@ -137,4 +137,21 @@ namespace Exporter
         public List<XY> Tessellate { get; set; }
         public bool IsRightHand { get; set; }
     }
+
+    public enum gridType
+    {
+        Line,
+        Arc,
+        Ellipse,
+        HermiteSpline,
+        NurbSpline,
+        CylindricalHelix,
+        MultiGrid
+    }
+
+    public enum LabelSide
+    {
+        Start,
+        End
+    }
 }

@@ -21,4 +21,12 @@ namespace Exporter
         public List<InstanceData> S = new List<InstanceData>();  // 实例列表
         internal int facesCount = 0;  //面总数量
     }
+
+    internal class Transform4x4
+    {
+    }
+
+    public class InstanceData
+    {
+    }
 }

@@ -25,4 +25,6 @@ namespace Exporter
         public ValueEventArgs() : base()
         { }
     }
+
+    public delegate void ValueChangedEventHandler(object sender, ValueEventArgs e);
 }

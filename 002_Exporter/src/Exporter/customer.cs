@@ -47,6 +47,7 @@ namespace Exporter
         internal List<string> listRevitId_Parametric;
         internal Dictionary<string, string> levelNameElevation;
         internal string masterModelName;
+        internal string covenantName;
 
 
         public bool isPlugIn;

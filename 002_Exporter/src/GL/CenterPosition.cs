@@ -38,6 +38,8 @@ namespace GL
 
             if (mi.bBox.min != null && mi.bBox.max != null)
             {
+                max = new XYZ(mi.bBox.max[0], mi.bBox.max[1], mi.bBox.max[2]);
+                min = new XYZ(mi.bBox.min[0], mi.bBox.min[1], mi.bBox.min[2]);
 
                 if(custom == customer.ZallazaRusEng || custom == customer.ZallazaRusEng2)
                 {
@@ -176,5 +178,16 @@ namespace GL
                 RvtProcessor.Instance.Doc_centerpos.AppendLine("  (next) СМК: " + RvtProcessor.hub + " ** Проект: " + RvtProcessor.project + " ** Модель: " + RvtProcessor.fileName.Replace(" ", "_") + " ** CenterX: " + centerX + " ** CenterY: " + centerY + " ** CenterZ: " + centerZ + " ** X_min: " + minX + " + CenterX: " + (minX / unit + 2.2 + centerX) + " ** X_max: " + maxX + " + CenterX: " + (maxX / unit + 2.2 + centerX) + " ** Y_min: " + minY + " + CenterY: " + (minY / unit + 1.9 + centerY) + " ** Y_max: " + maxY + " + CenterY: " + (maxY / unit + 1.9 + centerY) + " ** TotalCount: " + totalCount + " ** FaceCount: " + faceCount);
             }
         }
+    }
+
+    /// <summary>
+    /// The customer a model is exported for, from customer.customizedModule.
+    /// </summary>
+    public enum customer
+    {
+        None,
+        ZallazaRusEng,
+        ZallazaRusEng2,
+        TELNEVIA_Rus
     }
 }

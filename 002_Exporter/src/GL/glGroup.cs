@@ -30,7 +30,7 @@ namespace GL
             glid = glId;
             eleType = Process.Instance.getElementType(e.Category.Id.IntegerValue);
 
-            paras = Exporter.Exporter.Instance.getElementParameters(e);
+            paras = Exporter.ExportCommand.Instance.getElementParameters(e);
 
             glChildEles = new List<glGroup>();
         }

@@ -20,6 +20,10 @@ namespace GL
         List<glView> m_views;
 
         int nodeN;
+        public int mtlIndex;
+        public string id;
+        public int index;
+        public List<int> childs = new List<int>();
         
         public glMaterial Material
         {
@@ -83,6 +87,22 @@ namespace GL
         public void setTransform(float[] mat)
         {
             m_transform = mat;
+        }
+
+        /// <summary>
+        /// Row-major 3x4: row r holds component r of BasisX, BasisY, BasisZ and the origin.
+        /// </summary>
+        public void SetTransform(Autodesk.Revit.DB.Transform transform)
+        {
+            Autodesk.Revit.DB.XYZ[] columns = { transform.BasisX, transform.BasisY, transform.BasisZ, transform.Origin };
+            m_transform = new float[12];
+            for (int c = 0; c < 4; c++)
+            {
+                m_transform[c] = (float)columns[c].X;
+                m_transform[4 + c] = (float)columns[c].Y;
+                m_transform[8 + c] = (float)columns[c].Z;
+            }
+            hasTransform = true;
         }
 
         public void setViews(IList<glView> views)

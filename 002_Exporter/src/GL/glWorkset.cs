@@ -17,6 +17,18 @@ namespace GL
         public List<glParameter> paras;
 
         public List<glWorkset> glChildEles;
+        public string rfid;
+        public string parent;
+        public int top;
+        public int type;
+        public List<glWorksetElement> elements = new List<glWorksetElement>();
+
+        public glWorkset()
+        {
+            paras = new List<glParameter>();
+            glChildEles = new List<glWorkset>();
+        }
+
         /// <summary>
         /// Depth is the parent's level plus one. A root has level 0 and a null pGlid. Both lists
         /// start empty.
@@ -37,5 +49,21 @@ namespace GL
             paras = new List<glParameter>();
             glChildEles = new List<glWorkset>();
         }
+    }
+
+    /// <summary>
+    /// One element under a workset's type entry.
+    /// </summary>
+    public class glWorksetElement
+    {
+        public string id;
+        public string rfid;
+        public glDictionary uniqueId;
+    }
+
+    public class glDictionary
+    {
+        public string key;
+        public string value;
     }
 }
