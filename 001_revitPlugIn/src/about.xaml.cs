@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 using System.IO;
 using System.Windows;
@@ -10,8 +11,7 @@ namespace revitPlugIn
 		private static about _instance;
 
 		/// <summary>
-		/// One shared window is created lazily. Nothing in this class resets _instance, so later
-		/// calls return the same object.
+		/// One shared window is created lazily; later calls return it until it is closed.
 		/// </summary>
 		public static about GetInstance()
 		{
@@ -37,6 +37,15 @@ namespace revitPlugIn
 			string text = streamReader.ReadToEnd();
 			streamReader.Close();
 			return JsonConvert.DeserializeObject<resources>(text);
+		}
+
+		/// <summary>
+		/// Clearing the instance lets the next GetInstance build a new window, since a closed WPF
+		/// window cannot be shown again.
+		/// </summary>
+		private void Window_Closed(object sender, EventArgs e)
+		{
+			about._instance = null;
 		}
 
 		private void hyperLink_Click(object sender, RoutedEventArgs e)

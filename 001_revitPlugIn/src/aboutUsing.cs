@@ -5,10 +5,12 @@ using System.Security.Permissions;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using Exporter;
 using Newtonsoft.Json;
 
 namespace revitPlugIn
@@ -23,8 +25,17 @@ namespace revitPlugIn
 		public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
 		{
 			about instance = about.GetInstance();
-			// The relative name resolves against the Revit process working directory.
-			resources resources = instance.parseResourcesJson("resources.json");
+			// resources.json and the logo are shipped beside this add-in's dll.
+			string folder = Path.GetDirectoryName(typeof(aboutUsing).Assembly.Location);
+			resources resources = instance.parseResourcesJson(Path.Combine(folder, "resources.json"));
+			instance.companyName.Content = resources.companyName;
+			instance.productName.Content = resources.name;
+			instance.version.Content = resources.version;
+			instance.copyRight.Content = resources.copyright;
+			instance.hyperLink.Inlines.Clear();
+			instance.hyperLink.Inlines.Add(resources.companyWebsite);
+			instance.companyImage.Source = new BitmapImage(new Uri(Path.Combine(folder, resources.logo_png)));
+			instance.Show();
 			return Result.Succeeded;
 		}
 	}
@@ -78,6 +89,42 @@ namespace revitPlugIn
 			this.InitializeComponent();
 			this._executeEventHandler = executeEventHandler;
 			this._externalEvent = externalEvent;
+			this.parameterConfig = parseParameterConfig(Path.Combine(Path.GetDirectoryName(typeof(ChangePage).Assembly.Location), "parameterConfig.json"));
+		}
+
+		/// <summary>
+		/// Exports the model to the folder in TextBox1 with the config's settings. The export runs
+		/// when Revit handles the raised external event, with the progress window showing the count.
+		/// </summary>
+		private void btn1_Click(object sender, RoutedEventArgs e)
+		{
+			ModelExport.Instance.txtPath = this.TextBox1.Text;
+			ExportCommand command = ExportCommand.Instance;
+			// The config's accuracy is the command's units (精度).
+			command.units = this.parameterConfig.accuracy;
+			command.dbPropertyType = this.parameterConfig.dbPropertyType;
+			command.dbTreeType = this.parameterConfig.dbTreeType;
+			command.visualStyle = this.parameterConfig.visualStyle;
+			command.zGrid = this.parameterConfig.zGrid;
+			command.saveModelFile = this.parameterConfig.saveModelFile == 1;
+			command.viewStyle = this.parameterConfig.viewStyle;
+			command.drawing = this.parameterConfig.drawing;
+			command.spaceManagent = this.parameterConfig.spaceManagent;
+			command.roomManagent = this.parameterConfig.roomManagent;
+			command.isInstance = this.parameterConfig.isInstance;
+			command.writetype = this.parameterConfig.writetype;
+			command.locationType = this.parameterConfig.locationType;
+			command.schedule = this.parameterConfig.schedule;
+			command.checkedListDrawing = ChangePage.checkedListDrawing;
+			this._executeEventHandler.ExecuteAction = app =>
+			{
+				this.progressPage = new ProgressPage();
+				command.ValueChanged += this.progressPage.progressChanged;
+				this.progressPage.Show();
+				command.Execute(this.doc, string.Empty);
+				command.ValueChanged -= this.progressPage.progressChanged;
+			};
+			this._externalEvent.Raise();
 		}
 
 		/// <summary>

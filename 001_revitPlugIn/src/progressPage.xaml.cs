@@ -63,7 +63,7 @@ namespace revitPlugIn
 
         public void progressChanged(object sender, ValueEventArgs e)
         {
-            label3.Content = e.value.ToString();
+            label3.Content = e.Value.ToString();
         }
     }
 
@@ -73,8 +73,18 @@ namespace revitPlugIn
     [TransactionAttribute(TransactionMode.Manual)]//开启执行外部命令
     public class WpfPageUsing : IExternalCommand
     {
+        /// <summary>
+        /// Shows the settings window for the active document; its export runs through the external
+        /// event created here.
+        /// </summary>
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
+            ExecuteEventHandler executeEventHandler = new ExecuteEventHandler("export");
+            ExternalEvent externalEvent = ExternalEvent.Create(executeEventHandler);
+            ChangePage changePage = ChangePage.GetInstance(executeEventHandler, externalEvent);
+            changePage.uidoc = commandData.Application.ActiveUIDocument;
+            changePage.doc = changePage.uidoc.Document;
+            changePage.Show();
             return Result.Succeeded;
         }
     }
