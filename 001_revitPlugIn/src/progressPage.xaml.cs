@@ -64,6 +64,8 @@ namespace revitPlugIn
         public void progressChanged(object sender, ValueEventArgs e)
         {
             label3.Content = e.Value.ToString();
+            // The export runs on this window's thread, so the count is drawn before it goes on.
+            DispatcherHelper.DoEvents();
         }
     }
 
