@@ -57,6 +57,7 @@ namespace Autodesk.Revit.DB
     public class Document
     {
         internal readonly List<Element> elements = new List<Element>();
+        private readonly Dictionary<int, Element> byId = new Dictionary<int, Element>();
         internal readonly List<Workset> worksets = new List<Workset>();
         internal string file;
         private JObject model;
@@ -96,6 +97,7 @@ namespace Autodesk.Revit.DB
                 element.parameters.Add(new Parameter(parameter.Name, parameter.Value));
             }
             elements.Add(element);
+            byId.Add(element.Id.IntegerValue, element);
             return element;
         }
 
@@ -149,7 +151,7 @@ namespace Autodesk.Revit.DB
 
         public Element GetElement(ElementId id)
         {
-            return elements.FirstOrDefault(e => e.Id.Equals(id));
+            return byId.TryGetValue(id.IntegerValue, out Element element) ? element : null;
         }
 
         /// <summary>

@@ -120,9 +120,10 @@ namespace Exporter
                         mesh.numVertices = mesh.meta.vertices_count = (uint)triangles.Vertices.Count;
                         mesh.numIndices = mesh.meta.indices_count = (uint)mesh.indices.Length;
                         mesh.numBytes = (ulong)(mesh.vertices.Length * sizeof(float) + mesh.indices.Length * sizeof(ushort));
-                        mesh.meta.bbox = mesh.union().ToFloatArray();
+                        glBbox_t box = mesh.union();
+                        mesh.meta.bbox = box.ToFloatArray();
                         instance.meshes.Add(mesh);
-                        instance.bBox = instance.bBox.union(mesh.union());
+                        instance.bBox = instance.bBox.union(box);
                     }
                 }
             }
