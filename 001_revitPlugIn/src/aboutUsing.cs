@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Security.Permissions;
 using System.Text;
 using System.Windows;
@@ -115,6 +116,7 @@ namespace revitPlugIn
 			command.writetype = this.parameterConfig.writetype;
 			command.locationType = this.parameterConfig.locationType;
 			command.schedule = this.parameterConfig.schedule;
+			ChangePage.checkedListDrawing = ChangePage.drawingList.Where(box => box.IsChecked == true).Select(box => (View)box.Tag).ToList();
 			command.checkedListDrawing = ChangePage.checkedListDrawing;
 			this._executeEventHandler.ExecuteAction = app =>
 			{
@@ -242,14 +244,14 @@ namespace revitPlugIn
 	public static class DispatcherHelper
 	{
 		/// <summary>
-		/// This runs a nested dispatcher loop until ExitFrames runs. ExitFrames is queued at Normal
-		/// priority, so only work already queued at Normal or higher runs before the loop exits.
+		/// This runs a nested dispatcher loop until ExitFrames runs. ExitFrames is queued at Background
+		/// priority, below Render, so layout and drawing run before the loop exits.
 		/// </summary>
 		[SecurityPermissionAttribute(SecurityAction.Demand, Flags = SecurityPermissionFlag.UnmanagedCode)]
 		public static void DoEvents()
 		{
 			DispatcherFrame dispatcherFrame = new DispatcherFrame();
-			Dispatcher.CurrentDispatcher.BeginInvoke(new DispatcherOperationCallback(ExitFrames), dispatcherFrame);
+			Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, new DispatcherOperationCallback(ExitFrames), dispatcherFrame);
 			Dispatcher.PushFrame(dispatcherFrame);
 		}
 

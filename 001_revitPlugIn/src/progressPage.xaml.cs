@@ -3,6 +3,7 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using revitPlugIn;
 using System;
+using System.Linq;
 using Exporter;
 using System.ComponentModel;
 using System.ComponentModel.Design;
@@ -64,7 +65,8 @@ namespace revitPlugIn
         public void progressChanged(object sender, ValueEventArgs e)
         {
             label3.Content = e.Value.ToString();
-            // The export runs on this window's thread, so the count is drawn before it goes on.
+            // The export runs on this window's thread: DoEvents returns once WPF has laid out and
+            // drawn the new count.
             DispatcherHelper.DoEvents();
         }
     }
@@ -86,6 +88,19 @@ namespace revitPlugIn
             ChangePage changePage = ChangePage.GetInstance(executeEventHandler, externalEvent);
             changePage.uidoc = commandData.Application.ActiveUIDocument;
             changePage.doc = changePage.uidoc.Document;
+            // The sheet tree is filled afresh, since a hidden window is shown again for the next command.
+            changePage.viewSheet = new FilteredElementCollector(changePage.doc).OfClass(typeof(ViewSheet)).Cast<View>().ToList();
+            ChangePage.drawingList.Clear();
+            CheckTreeViewItem sheets = new CheckTreeViewItem { Header = "Sheets" };
+            foreach (ViewSheet sheet in changePage.viewSheet)
+            {
+                CheckTreeViewItem item = new CheckTreeViewItem { Header = sheet.SheetNumber + " " + sheet.Name };
+                item._header.Tag = sheet;
+                ChangePage.drawingList.Add(item._header);
+                sheets.Items.Add(item);
+            }
+            changePage.treeview1.Items.Clear();
+            changePage.treeview1.Items.Add(sheets);
             changePage.Show();
             return Result.Succeeded;
         }
