@@ -18,12 +18,12 @@ namespace Exporter.Tests
                 command.checkedListDrawing = new FilteredElementCollector(doc).OfClass(typeof(ViewSheet)).Cast<View>().ToList();
             });
 
-            string drawings = @"out\house.rvt\\\drawings\\";
-            Assert.Equal(new[] { "A101.dwg", "A102.dwg" }, Directory.GetFiles(folder).Select(f => Path.GetFileName(f))
+            string drawings = @"drawings\\";
+            Assert.Equal(new[] { "A101.dwg", "A102.dwg" }, Directory.GetFiles(output + "house").Select(f => Path.GetFileName(f))
                 .Where(f => f.StartsWith(drawings)).Select(f => f.Substring(drawings.Length)).OrderBy(f => f));
             foreach (string sheet in new[] { "A101@Ground Floor", "A102@First Floor" })
             {
-                string[] lines = File.ReadAllLines(output + @"\drawings\\" + sheet.Substring(0, 4) + ".dwg");
+                string[] lines = File.ReadAllLines(output + @"house/drawings\\" + sheet.Substring(0, 4) + ".dwg");
                 Assert.Equal(new[] { "", "$EXTENADDRESSPOINT", "tag=$EXTENTADDRESS", "CATEGORY=" + (int)BuiltInCategory.OST_Sheets, "SheetNameNumber=" + sheet, " " },
                     lines.Skip(lines.Length - 6));
             }

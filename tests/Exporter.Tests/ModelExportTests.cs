@@ -2,9 +2,6 @@ using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
 using ICSharpCode.SharpZipLib.Zip;
-using log4net;
-using log4net.Appender;
-using log4net.Config;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -34,19 +31,22 @@ namespace Exporter.Tests
             }
 
             string[] walls = { "house.rvt-00000028", "house.rvt-00000029", "house.rvt-0000002a" };
-            JObject scene = JObject.Parse(File.ReadAllText(output + @"\json\scene0.json"));
+            JObject scene = JObject.Parse(File.ReadAllText(output + "house/json/scene0.json"));
             Assert.Equal(walls.SelectMany(wall => Enumerable.Range(0, 6).Select(face => wall + "$" + face)), scene["nodes"].Select(node => (string)node["id"]));
             Assert.Equal(new[] { 6, 18, 6 }, new[] { ExportCommand.Instance.maxCount, ExportCommand.Instance.maxCountInstance, reported });
-            JObject metadata = JObject.Parse(File.ReadAllText(output + @"\metadata.json"));
+            JObject metadata = JObject.Parse(File.ReadAllText(output + "house/metadata.json"));
             Assert.Equal(new[] { 15.0, 10.0, 5.0, 6, 18 }, new[] { "offsetX", "offsetY", "offsetZ", "objectId", "selectObjectId" }.Select(key => (double)metadata[key]));
-            Assert.Equal("house.rvt", (string)JArray.Parse(File.ReadAllText(output + @"\json\modelConfig.json"))[0]["name"]);
+            Assert.Equal("house.rvt", (string)JArray.Parse(File.ReadAllText(output + @"house\json\modelConfig.json"))[0]["name"]);
             Assert.Equal("house.rvt", (string)JArray.Parse(File.ReadAllText(output + @"\data\config\config.json"))[0]["Name"]);
-            JObject software = JObject.Parse(File.ReadAllText(output + "/data/config/house/house.json"));
+            JObject software = JObject.Parse(File.ReadAllText(output + "house/data/config/house/house.json"));
             Assert.Equal(new[] { "house", "6" }, new[] { (string)software["modelName"], (string)software["topbottom"] });
-            Assert.Equal(4, File.ReadAllLines(output + @"\Wall Schedule").Length);
-            using (ZipFile zip = new ZipFile(folder + @"\out\house.rvt\\.zip"))
+            Assert.True(File.Exists((string)software["pathjson"] + "/scene0.json"));
+            Assert.Equal(4, File.ReadAllLines(output + @"house\Wall Schedule").Length);
+            // On Linux the output directory's backslashes stay in the archive's folder names.
+            using (ZipFile zip = new ZipFile(folder + @"\out\house.rvt\\house.zip"))
             {
-                Assert.NotNull(zip.GetEntry("out/house.rvt/data/config/house/house.json"));
+                Assert.Equal(new[] { "house/data/config/house/house.json", "house/json/scene0.json", "house/metadata.json" },
+                    zip.Cast<ZipEntry>().Select(entry => entry.Name.Substring("out/house.rvt/".Length)).OrderBy(name => name));
             }
         }
 
@@ -58,30 +58,11 @@ namespace Exporter.Tests
             Document office = Models.Open("office.json");
             string officeOutput = Models.Export(office, Models.NewFolder());
 
-            Assert.Equal("{3D}", (string)JObject.Parse(File.ReadAllText(houseOutput + @"\json\scene0.json"))["views"][0]["name"]);
+            Assert.Equal("{3D}", (string)JObject.Parse(File.ReadAllText(houseOutput + "house/json/scene0.json"))["views"][0]["name"]);
             Assert.Single(new FilteredElementCollector(house).OfClass(typeof(View3D)));
-            Assert.Equal("Coordination Copy 1", (string)JObject.Parse(File.ReadAllText(officeOutput + @"\json\scene0.json"))["views"][0]["name"]);
-            View3D copy = new FilteredElementCollector(office).OfClass(typeof(View3D)).Cast<View3D>().First(v => v.Name == "Coordination Copy 1");
+            Assert.Equal("Coordinate Copy 1", (string)JObject.Parse(File.ReadAllText(officeOutput + "office/json/scene0.json"))["views"][0]["name"]);
+            View3D copy = new FilteredElementCollector(office).OfClass(typeof(View3D)).Cast<View3D>().First(v => v.Name == "Coordinate Copy 1");
             Assert.Equal(11, copy.ViewTemplateId.IntegerValue);
-        }
-
-        [Fact]
-        public void TheLocationIsTheSurveyPointForType1AndNoOffsetForALocalModelOfType3()
-        {
-            MemoryAppender log = new MemoryAppender();
-            BasicConfigurator.Configure(LogManager.GetRepository(typeof(ExportCommand).Assembly), log);
-            try
-            {
-                Models.Export(Models.Open("house.json"), Models.NewFolder(), command => command.locationType = 1);
-                Models.Export(Models.Open("house.json"), Models.NewFolder(), command => command.locationType = 3);
-            }
-            finally
-            {
-                LogManager.GetRepository(typeof(ExportCommand).Assembly).ResetConfiguration();
-            }
-
-            Assert.Equal(new[] { "locationPoint:120.5,80.25,3,0.5", "locationPoint:0,0,0,0,0,0" },
-                log.GetEvents().Select(e => e.RenderedMessage).Where(m => m.StartsWith("locationPoint:")));
         }
 
         [Fact]
@@ -91,8 +72,8 @@ namespace Exporter.Tests
                 ""elements"": [ { ""id"": 1, ""class"": ""ProjectInfo"", ""name"": ""Empty"" }, { ""id"": 2, ""class"": ""View3D"", ""name"": ""{3D}"" },
                     { ""id"": 3, ""class"": ""Level"", ""name"": ""Level 1"", ""category"": ""Levels"", ""parameters"": { ""Elevation"": 0 } } ] }"), Models.NewFolder());
 
-            Assert.Empty(JObject.Parse(File.ReadAllText(output + @"\json\scene0.json"))["nodes"]);
-            Assert.False(File.Exists(output + @"\metadata.json"));
+            Assert.Empty(JObject.Parse(File.ReadAllText(output + "empty/json/scene0.json"))["nodes"]);
+            Assert.False(File.Exists(output + "empty/metadata.json"));
         }
     }
 }

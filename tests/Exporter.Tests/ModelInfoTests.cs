@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using GL;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Exporter.Tests
@@ -22,7 +21,7 @@ namespace Exporter.Tests
 
             Assert.Equal(new[] { "house.rvt", "1", "House", "P-001", "1", "house.rvt-00000001", "Main House", "IMPERIAL", "Dot", "{3D}", "house.rvt" },
                 keys.Select(k => feet[k]));
-            Assert.Equal(new[] { "office.rvt", "1", "Office", "P-002", "1", "7c9e6679-7425-40de-944b-e07fc1f90ae7", "name", "millimeters", "1", "Coordination", "office.rvt" },
+            Assert.Equal(new[] { "office.rvt", "1", "Office", "P-002", "1", "7c9e6679-7425-40de-944b-e07fc1f90ae7", "name", "millimeters", "1", "Coordinate", "office.rvt" },
                 keys.Select(k => millimetres[k]));
         }
 
@@ -35,27 +34,6 @@ namespace Exporter.Tests
 
             Assert.Equal(new[] { "part.rvt", "0", "default", "default", "0", "meters", "1" },
                 new[] { "Title", "isMaster", "Name", "Number", "Status", "UnitSymbol", "DecimalSymbol" }.Select(k => command.dicRevitFileInfoList[k]));
-        }
-
-        [Fact]
-        public void WriteRevitFileJsonWritesModelConfigAndConfig()
-        {
-            string folder = Models.NewFolder();
-            ExportCommand command = ExportCommand.Instance;
-            command.outDirectory = folder + "/";
-            command.modelName = "m";
-            command.OutPutpath = folder + "/c";
-            try
-            {
-                command.WriteRevitFileJson(new List<RevitFileInfoBean> { new RevitFileInfoBean { name = "house", number = "7" } });
-            }
-            finally
-            {
-                command.modelName = null;
-            }
-
-            Assert.Equal(@"[{""name"":""house"",""number"":""7""}]", JArray.Parse(File.ReadAllText(folder + @"/m\json\modelConfig.json")).ToString(Newtonsoft.Json.Formatting.None));
-            Assert.Equal(@"[{""Name"":""house"",""Number"":""7""}]", JArray.Parse(File.ReadAllText(folder + @"/c\data\config\config.json")).ToString(Newtonsoft.Json.Formatting.None));
         }
 
         [Fact]

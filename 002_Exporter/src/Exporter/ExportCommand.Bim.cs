@@ -92,10 +92,12 @@ namespace Exporter
             {
                 ExportCommand command = ExportCommand.Instance;
                 string name = Path.GetFileNameWithoutExtension(doc.Title);
+                // Everything below is written into the model's folder <outDirectory><modelName>.
+                command.modelName = name;
                 // The output folder typed into the settings window is the path pluginExecute starts from.
                 command.OutPutpath = ModelExport.Instance.txtPath;
                 command.pluginExecute(doc);
-                Directory.CreateDirectory(command.outDirectory + "/data/config/" + name);
+                Directory.CreateDirectory(command.outDirectory + command.modelName + "/data/config/" + name);
 
                 customer custom = new customer();
                 custom.M_document = doc;
@@ -112,7 +114,6 @@ namespace Exporter
                 custom.levelNameElevation = command.getLevelElevation(doc);
                 List<double> locationPoint = new List<double>();
                 command.GetSharedLocation(doc, command.locationType, ref locationPoint, ElementId.InvalidElementId, command.GetAssemblyPath());
-                LOG.Debug("locationPoint:" + string.Join(",", locationPoint));
                 custom.locationPoint = locationPoint;
                 custom.modelWorksetLists = new ParseWorkset().getWorkset(doc);
 
@@ -130,7 +131,7 @@ namespace Exporter
                 }
                 int maxCount = context.list_m_rootInstance.Values.Sum(root => root.children.Count);
                 int maxCountInstance = context.list_M_scene.Values.Sum(scene => scene.nodes.Count);
-                writeSoftwareJson(command.outDirectory, command.GetAssemblyPath(), name, maxCount.ToString(), command.units);
+                writeSoftwareJson(command.outDirectory + command.modelName, command.GetAssemblyPath(), name, maxCount.ToString(), command.units);
                 if (command.compress)
                 {
                     command.copyFile(command.outDirectory + command.modelName, command.outDirectory, true);

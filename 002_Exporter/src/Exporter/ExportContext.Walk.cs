@@ -32,22 +32,22 @@ namespace Exporter
         }
 
         /// <summary>
-        /// Makes each document's nodes and writes its scene to &lt;outPath&gt;&lt;modelName&gt;\json\,
+        /// Makes each document's nodes and writes its scene to &lt;outPath&gt;&lt;modelName&gt;/json/,
         /// then the model's centre to metadata.json beside that folder.
         /// </summary>
         public void Finish()
         {
             string folder = customer.outPath + customer.modelName;
-            Directory.CreateDirectory(folder + "\\json");
+            Directory.CreateDirectory(folder + "/json");
             JsonSerializerSettings settings = new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Ignore };
             foreach (KeyValuePair<int, MyInstance> root in list_m_rootInstance)
             {
                 BimDocIndex = root.Key;
                 createNodesInInstance(root.Value, Transform.Identity);
                 ExportScene.write(root.Value, list_M_scene[root.Key]);
-                File.WriteAllText(folder + "\\json\\scene" + root.Key + ".json", JsonConvert.SerializeObject(list_M_scene[root.Key], settings));
+                File.WriteAllText(folder + "/json/scene" + root.Key + ".json", JsonConvert.SerializeObject(list_M_scene[root.Key], settings));
             }
-            RvtProcessor.outputPath = folder + "\\metadata.json";
+            RvtProcessor.outputPath = folder + "/metadata.json";
             RvtProcessor.fileName = fileName;
             centerPosition.writeCenterPositionJson(0, 0);
         }

@@ -12,13 +12,13 @@ namespace Exporter
     {
         /// <summary>
         /// Exports the checked sheets to DWG files with their tag block under
-        /// &lt;outDirectory&gt;&lt;modelName&gt;\drawings, then, with drawingTranscoding, the
+        /// &lt;outDirectory&gt;&lt;modelName&gt;/drawings, then, with drawingTranscoding, the
         /// model's drawing text.
         /// </summary>
         public static void DrawingExport(Document doc, ExportCommand command)
         {
             string modelName = Path.GetFileNameWithoutExtension(doc.Title);
-            string folder = command.outDirectory + command.modelName + "\\drawings";
+            string folder = command.outDirectory + command.modelName + "/drawings";
             Directory.CreateDirectory(folder);
             model_robot.doc = doc;
             model_robot.viewSheets = command.checkedListDrawing.OfType<ViewSheet>().ToList();
