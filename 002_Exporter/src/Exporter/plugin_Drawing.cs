@@ -17,15 +17,14 @@ namespace Exporter
         /// </summary>
         public static void DrawingExport(Document doc, ExportCommand command)
         {
-            string modelName = Path.GetFileNameWithoutExtension(doc.Title);
             string folder = command.outDirectory + command.modelName + "/drawings";
             Directory.CreateDirectory(folder);
             model_robot.doc = doc;
             model_robot.viewSheets = command.checkedListDrawing.OfType<ViewSheet>().ToList();
-            new ExportDrawing().get_Drawing_view(doc, command.checkedListDrawing, folder, modelName, (int)BuiltInCategory.OST_Sheets, false, "", 0, command.dicRevitFileInfoList);
+            new ExportDrawing().get_Drawing_view(doc, command.checkedListDrawing, folder, command.modelName, (int)BuiltInCategory.OST_Sheets, false, "", 0, command.dicRevitFileInfoList);
             if (command.drawingTranscoding)
             {
-                new DrawingTrans().DrawingTranscoding(modelName, command.outDirectory);
+                new DrawingTrans().DrawingTranscoding(command.modelName, command.outDirectory);
             }
         }
     }
