@@ -128,17 +128,19 @@ namespace revitPlugIn
 		/// </summary>
 		private string GetHash(string filePath)
 		{
-			FileStream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read);
-			FileStream inputStream = fileStream;
-			Crc32 crc = new Crc32();
-			crc.Update(new BinaryReader(inputStream).ReadBytes((int)inputStream.Length));
-			string text = crc.Value.ToString("X2");
-			while (text.Length < 8)
+			using (FileStream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
 			{
-				text = "0" + text;
+				FileStream inputStream = fileStream;
+				Crc32 crc = new Crc32();
+				crc.Update(new BinaryReader(inputStream).ReadBytes((int)inputStream.Length));
+				string text = crc.Value.ToString("X2");
+				while (text.Length < 8)
+				{
+					text = "0" + text;
+				}
+				fileStream.Close();
+				return text;
 			}
-			fileStream.Close();
-			return text;
 		}
 
 		/// <summary>

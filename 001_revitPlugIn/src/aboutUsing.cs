@@ -120,7 +120,11 @@ namespace revitPlugIn
 			command.checkedListDrawing = ChangePage.checkedListDrawing;
 			this._executeEventHandler.ExecuteAction = app =>
 			{
-				this.progressPage = new ProgressPage();
+				if (this.progressPage == null)
+				{
+					this.progressPage = new ProgressPage();
+				}
+				this.progressPage.AddProgress();
 				command.ValueChanged += this.progressPage.progressChanged;
 				this.progressPage.Show();
 				command.Execute(this.doc, string.Empty);

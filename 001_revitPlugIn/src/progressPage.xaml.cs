@@ -38,7 +38,8 @@ namespace revitPlugIn
         
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            e.Cancel = false;
+            // Hidden, not closed, so the same window can be shown again for the next export.
+            e.Cancel = true;
             Hide();
         }
 
@@ -51,7 +52,7 @@ namespace revitPlugIn
            // WPF clamps Value to the bar's range (0–100 by default), so steps that add up past the
            // maximum leave the bar at the maximum.
            progressBar1.Value += step;
-            label1.Content = (int)(progressBar1.Value * 100);
+            label1.Content = (int)(progressBar1.Value * 100 / progressBar1.Maximum);
             label2.Content = context;
             
         }
