@@ -129,9 +129,10 @@ namespace Autodesk.Revit.DB
             get { return elements.OfType<ProjectInfo>().FirstOrDefault(); }
         }
 
+        // A linked document has no active view.
         public View ActiveView
         {
-            get { return elements.OfType<View>().FirstOrDefault(); }
+            get { return IsLinked ? null : elements.OfType<View>().FirstOrDefault(); }
         }
 
         public ProjectLocation ActiveProjectLocation

@@ -66,7 +66,19 @@ namespace Exporter.Tests
         }
 
         [Fact]
-        public void AModelWithoutGeometryWritesItsSceneButNoMetadata()
+        public void EqualFacesOfAnElementAreJoinedIntoOneMeshWhenInstancing()
+        {
+            string output = Models.Export(Models.OpenText(@"{ ""title"": ""post.rvt"", ""pathName"": ""C:\\post.rvt"", ""lengthUnit"": ""DUT_DECIMAL_FEET"",
+                ""elements"": [ { ""id"": 1, ""class"": ""ProjectInfo"", ""name"": ""Post"" }, { ""id"": 2, ""class"": ""View3D"", ""name"": ""{3D}"" },
+                    { ""id"": 3, ""class"": ""Wall"", ""name"": ""Post"", ""category"": ""Walls"", ""box"": [5, 5, 5, 5, 5, 5] } ] }"), Models.NewFolder(), command => command.isInstance = 1);
+
+            JToken node = JObject.Parse(File.ReadAllText(output + "post/json/scene0.json"))["nodes"].Single();
+            Assert.Equal("post.rvt-00000003$0", (string)node["id"]);
+            Assert.Equal(6 * 4 * 3, node["Mesh"]["vertices"].Count());
+        }
+
+        [Fact]
+        public void AModelWithoutGeometryWritesItsSceneButNoMetadataAndOneWithoutA3DViewNoScene()
         {
             string output = Models.Export(Models.OpenText(@"{ ""title"": ""empty.rvt"", ""pathName"": ""C:\\empty.rvt"", ""lengthUnit"": ""DUT_DECIMAL_FEET"",
                 ""elements"": [ { ""id"": 1, ""class"": ""ProjectInfo"", ""name"": ""Empty"" }, { ""id"": 2, ""class"": ""View3D"", ""name"": ""{3D}"" },
@@ -74,6 +86,14 @@ namespace Exporter.Tests
 
             Assert.Empty(JObject.Parse(File.ReadAllText(output + "empty/json/scene0.json"))["nodes"]);
             Assert.False(File.Exists(output + "empty/metadata.json"));
+
+            // With no 3D view at all there is nothing to walk: no scene, and 0 elements.
+            output = Models.Export(Models.OpenText(@"{ ""title"": ""plan.rvt"", ""pathName"": ""C:\\plan.rvt"", ""lengthUnit"": ""DUT_DECIMAL_FEET"",
+                ""elements"": [ { ""id"": 1, ""class"": ""ProjectInfo"", ""name"": ""Plan"" },
+                    { ""id"": 3, ""class"": ""Wall"", ""name"": ""Wall"", ""category"": ""Walls"", ""box"": [0, 0, 0, 1, 1, 1] } ] }"), Models.NewFolder());
+
+            Assert.False(File.Exists(output + "plan/json/scene0.json"));
+            Assert.Equal("0", (string)JObject.Parse(File.ReadAllText(output + "plan/data/config/plan/plan.json"))["topbottom"]);
         }
     }
 }

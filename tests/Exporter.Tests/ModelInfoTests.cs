@@ -32,8 +32,8 @@ namespace Exporter.Tests
             command.parseRevitFileInfo(Models.OpenText(@"{ ""title"": ""part.rvt"", ""linked"": true, ""complete"": false, ""lengthUnit"": ""DUT_METERS"",
                 ""elements"": [ { ""id"": 1, ""class"": ""ProjectInfo"", ""name"": ""Part"" }, { ""id"": 2, ""class"": ""View3D"", ""name"": ""{3D}"" } ] }"));
 
-            Assert.Equal(new[] { "part.rvt", "0", "default", "default", "0", "meters", "1" },
-                new[] { "Title", "isMaster", "Name", "Number", "Status", "UnitSymbol", "DecimalSymbol" }.Select(k => command.dicRevitFileInfoList[k]));
+            Assert.Equal(new[] { "part.rvt", "0", "default", "default", "0", "meters", "1", "part.rvt" },
+                new[] { "Title", "isMaster", "Name", "Number", "Status", "UnitSymbol", "DecimalSymbol", "RevitKey" }.Select(k => command.dicRevitFileInfoList[k]));
         }
 
         [Fact]

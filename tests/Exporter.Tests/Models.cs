@@ -46,6 +46,7 @@ namespace Exporter.Tests
             command.compress = false;
             command.locationType = 1;
             command.drawing = 0;
+            command.isInstance = 0;
             command.checkedListDrawing = null;
             settings?.Invoke(command);
             command.Execute(doc, string.Empty);

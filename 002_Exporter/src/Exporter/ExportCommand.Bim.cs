@@ -120,10 +120,14 @@ namespace Exporter
                 // The view to walk is picked first, so that a copy made for it is among the views.
                 ElementId viewId = command.get_3Dview(doc, null);
                 List<ElementId> views = command.get_All3Dview(doc);
-                custom.covenantName = doc.GetElement(viewId).Name;
+                // A model without a 3D view has nothing to walk: it writes no scene and counts 0.
+                custom.covenantName = viewId == null ? null : doc.GetElement(viewId).Name;
                 ExportContext context = new ExportContext(doc, new ExportOptions(), views, viewId, command.finallyFileName,
                     command.maxCount, command.visualStyle, custom, custom.levelNameElevation, command.spaceManagent, command.roomManagent);
-                new CustomExporter(doc, context).Export((View)doc.GetElement(viewId));
+                if (viewId != null)
+                {
+                    new CustomExporter(doc, context).Export((View)doc.GetElement(viewId));
+                }
 
                 if (command.schedule == 1)
                 {

@@ -462,8 +462,8 @@ namespace Exporter
             }
             String revitkey;
             // Uses the active view's name when it has a VIEW_NAME parameter, otherwise the
-            // document title.
-            revitkey = doc.ActiveView.get_Parameter(BuiltInParameter.VIEW_NAME) != null ? doc.ActiveView.get_Parameter(BuiltInParameter.VIEW_NAME).AsString() : doc.Title;
+            // document title; a linked or background document has no active view.
+            revitkey = doc.ActiveView != null && doc.ActiveView.get_Parameter(BuiltInParameter.VIEW_NAME) != null ? doc.ActiveView.get_Parameter(BuiltInParameter.VIEW_NAME).AsString() : doc.Title;
             Console.WriteLine("RevitKey" + revitkey);
             dicRevitFileInfoList.Add("RevitKey", revitkey);
             // ModelCount holds the title, not a number.
@@ -524,7 +524,7 @@ namespace Exporter
         /// <summary>
         /// Picks an orthographic, non-template 3D view. It tries the first name containing filter,
         /// then a default "{3D}"/"三维" view, and otherwise duplicates a coordination view or the
-        /// first 3D view.
+        /// first 3D view; null when there is none.
         /// </summary>
         private ElementId get_3Dview(Document doc, String filter)
         {
@@ -577,9 +577,13 @@ namespace Exporter
                 }
                 else
                 {
-                    // With no coordination view the first candidate is copied, so the candidate
-                    // list must not be empty here.
+                    // With no coordination view the first candidate is copied; with no candidate
+                    // there is no view to walk.
                     View3D view = cameras.Cast<View3D>().FirstOrDefault();
+                    if (view == null)
+                    {
+                        return null;
+                    }
                     FilteredElementCollector collector4 = new FilteredElementCollector(doc);
                     ICollection<Element> viewTemplates = collector4.WhereElementIsNotElementType().OfClass(typeof(View3D))
                         .Cast<View3D>().Where(q => q.IsTemplate == true).ToList<Element>();
@@ -603,7 +607,8 @@ namespace Exporter
         }
         /// <summary>
         /// Returns every orthographic, non-template 3D view. If no default 3D view exists, one view
-        /// is duplicated first and the list is collected again so it includes the copy.
+        /// is duplicated first and the list is collected again so it includes the copy. With no
+        /// such view the list is empty.
         /// </summary>
         private List<ElementId> get_All3Dview(Document doc)
         {
@@ -664,6 +669,10 @@ namespace Exporter
                 else
                 {
                     View3D view = cameras.Cast<View3D>().FirstOrDefault();
+                    if (view == null)
+                    {
+                        return new List<ElementId>();
+                    }
                     FilteredElementCollector collector4 = new FilteredElementCollector(doc);
                     ICollection<Element> viewTemplates = collector4.WhereElementIsNotElementType().OfClass(typeof(View3D))
                         .Cast<View3D>().Where(q => q.IsTemplate == true).ToList<Element>();

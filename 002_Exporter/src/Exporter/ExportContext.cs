@@ -235,16 +235,16 @@ namespace Exporter
                 var mesh = meshes[i];
                 if (mesh == null) continue;
                 foundDup = false;
-                // Scans backwards, so a duplicate takes the index of the nearest earlier equal
-                // mesh, not the first one.
+                // Scans backwards; the nearest earlier equal mesh already holds the index of its
+                // group's first mesh, which the duplicate takes.
                 for (int j = i - 1; j >= 0; --j)
                 {
                     var nextMesh = meshes[j];
                     if (nextMesh == null) continue;
                     if (glMesh.isEqual(mesh, nextMesh, 1.0E-8f))
                     {
-                        mesh.index = j;
-                        meshesTomerge.Add(j);
+                        mesh.index = nextMesh.index;
+                        meshesTomerge.Add(nextMesh.index);
                         foundDup = true;
                         break;
                     }
@@ -258,13 +258,13 @@ namespace Exporter
             List<glMesh> result = new List<glMesh>();
             for (int i = 0; i < meshes.Count; ++i)
             {
-                if (meshesTomerge.Contains(i)) continue;
+                if (meshes[i] != null && meshesTomerge.Contains(meshes[i].index)) continue;
                 result.Add(meshes[i]);
             }
             for (int i = 0; i < meshes.Count; ++i)
             {
                 var mesh = meshes[i];
-                if (mesh == null || meshesTomerge.Contains(i)) continue;
+                if (mesh == null || !meshesTomerge.Contains(i)) continue;
 
                 List<glMesh> meshesToBeMerged = new List<glMesh>();
 
@@ -272,7 +272,7 @@ namespace Exporter
                 {
                     var nextMesh = meshes[j];
                     if (nextMesh == null) continue;
-                    if (mesh == nextMesh || mesh.index != nextMesh.index) continue;
+                    if (mesh.index != nextMesh.index) continue;
                     meshesToBeMerged.Add(nextMesh);
                     meshes[j] = null;
                 }
@@ -292,6 +292,7 @@ namespace Exporter
                 // would exceed it is left unmerged.
                 if (numIndices > 65535)
                 {
+                    result.AddRange(meshesToBeMerged);
                     for (int j = i; j < meshes.Count; ++j)
                     {
                         if (meshes[j] == null || meshes[j].index != i) continue;
@@ -303,6 +304,7 @@ namespace Exporter
                 glMesh newMesh = mergeMeshesIntoOne(meshesToBeMerged, numVertices, numIndices);
 
                 newMesh.index = mesh.index;
+                newMesh.name = mesh.name;
 
                 List<glNode> newNodes = new List<glNode>();
 
