@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using Autodesk.Revit.DB;
 using Exporter;
@@ -113,7 +114,7 @@ namespace GL
             {
                 if (matr != null && matr.IsConformal && !matr.AlmostEqual(Transform.Identity))
                 {
-                    XYZ translation = matr.OfVector(new XYZ(matr.Origin.X, matr.Origin.Y, matr.Origin.Z));
+                    XYZ translation = new XYZ(matr.Origin.X, matr.Origin.Y, matr.Origin.Z);
                     max = matr.OfVector(new XYZ(max.X, max.Y, max.Z)).Add(new XYZ(translation.X, translation.Y, translation.Z));
                     min = matr.OfVector(new XYZ(min.X, min.Y, min.Z)).Add(new XYZ(translation.X, translation.Y, translation.Z));
                 }
@@ -143,7 +144,8 @@ namespace GL
                 centerZ = RvtProcessor.centerPoint[2] - (outputNumber == 1 && contentNumber == 0 ? 1.3 : 0);
             }
             Console.WriteLine("--" + centerX + ":" + centerY + ":" + centerZ + ":" + unit + "----" + minX + "----" + maxX + "--" + minY + "----" + maxY + "--" + minZ + "----" + maxZ);
-            string body = "{\"" + RvtProcessor.hasPositionName + "\":true,\"objectId\":" + totalCount + ",\"selectObjectId\":" + faceCount + ",\"offsetX\":" + centerX + ",\"offsetY\":" + centerY + ",\"offsetZ\":" + centerZ + ",\"scale\":" + unit + "}";
+            string body = "{\"" + RvtProcessor.hasPositionName + "\":true,\"objectId\":" + totalCount + ",\"selectObjectId\":" + faceCount + ",\"offsetX\":" + centerX.ToString(CultureInfo.InvariantCulture) + ",\"offsetY\":" + centerY.ToString(CultureInfo.InvariantCulture)
+                + ",\"offsetZ\":" + centerZ.ToString(CultureInfo.InvariantCulture) + ",\"scale\":" + unit.ToString(CultureInfo.InvariantCulture) + "}";
 
             string path = RvtProcessor.outputPath;
 

@@ -91,30 +91,32 @@ namespace GL
             {
                 origImage = Image.FromFile(path);
             }
-            catch (ArgumentException)
+            catch (Exception e) when (e is ArgumentException || e is OutOfMemoryException)
             {
-                // Fallback when the file is not an image: it is read as text of space-separated
-                // integers, each turned into one character and then into bytes.
-                StreamReader file = File.OpenText(path);
-                int intValue;
-                StringBuilder strContent = new StringBuilder();
-                var strWords = file.ReadLine().Split(' ');
-
-                do
+                // Fallback when the file is not an image (FromFile reports that as out of memory):
+                // it is read as text of space-separated integers, each turned into one character
+                // and then into the byte of that value.
+                using (StreamReader file = File.OpenText(path))
                 {
-                    foreach (string strWord in strWords)
+                    int intValue;
+                    StringBuilder strContent = new StringBuilder();
+                    var strWords = file.ReadLine().Split(' ');
+
+                    do
                     {
-                        if (Int32.TryParse(strWord, out intValue))
+                        foreach (string strWord in strWords)
                         {
-                            strContent.Append(char.ConvertFromUtf32(intValue));
+                            if (Int32.TryParse(strWord, out intValue))
+                            {
+                                strContent.Append(char.ConvertFromUtf32(intValue));
+                            }
                         }
-                    }
 
-                    strWords = file.ReadLine().Split(' ');
-                } while (!file.EndOfStream);
+                        strWords = file.EndOfStream ? null : file.ReadLine().Split(' ');
+                    } while (strWords != null);
 
-                origImage = Image.FromStream(new MemoryStream(new ASCIIEncoding().GetBytes(strContent.ToString())));
-
+                    origImage = Image.FromStream(new MemoryStream(Encoding.GetEncoding(28591).GetBytes(strContent.ToString())));
+                }
             }
 
             int width = origImage.Width;
@@ -125,8 +127,11 @@ namespace GL
 
             int dstHeight = dstWidth;
 
-            var dstImage = glImage.ResizeImage(origImage, dstWidth, dstHeight);
-            dstImage.Save(fileName);
+            using (var dstImage = glImage.ResizeImage(origImage, dstWidth, dstHeight))
+            {
+                dstImage.Save(fileName, System.Drawing.Imaging.ImageFormat.Jpeg);
+            }
+            origImage.Dispose();
 
 
             return true;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace GL
 {
     /// <summary>
-    /// vertices is interleaved: each vertex takes vertexFormat.stride floats, with the position
+    /// vertices is interleaved: each vertex takes vertexFormat.stride bytes, with the position
     /// first.
     /// </summary>
     public class glMesh

@@ -134,8 +134,9 @@ namespace GL
 
             for (i = 0; i < numVertices; i++)
             {
-                // The position is the first three floats of each stride-sized vertex record.
-                xyz_offset = (int)(i * mesh.vertexFormat.stride);
+                // The position is the first three floats of each stride-sized vertex record; the
+                // stride counts bytes.
+                xyz_offset = (int)(i * mesh.vertexFormat.stride / sizeof(float));
 
                 v_xyz[0] = mesh.vertices[xyz_offset + 0];
                 v_xyz[1] = mesh.vertices[xyz_offset + 1];

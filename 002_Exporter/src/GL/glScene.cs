@@ -66,8 +66,8 @@ namespace GL
             glVertexFormat vertexFormat = vertexFormats.Find(o => o.id == id);
             if (vertexFormat == null)
             {
-                // primitive stride
-                int stride = 4;
+                // primitive stride: the position's three floats take 12 bytes
+                int stride = 12;
                 if (hasNormal)
                 {
                     stride += 12;

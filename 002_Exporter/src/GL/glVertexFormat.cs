@@ -6,7 +6,7 @@ namespace GL
     {
         public const int POINTS = 0x0000;
         public const int LINES = 0x0001;
-        public const int TRIANGLES = 0x0003;
+        public const int TRIANGLES = 0x0004;
 
         public int id;
 
@@ -25,8 +25,8 @@ namespace GL
         public bool isUsed;
 
         /// <summary>
-        /// pos starts at -1 and isUsed at false until they are assigned. Stride is 4 bytes, plus 12
-        /// for a normal, 8 for UV and 4 for color, so normal and UV give 24.
+        /// pos starts at -1 and isUsed at false until they are assigned. Stride is 12 bytes for the
+        /// position, plus 12 for a normal, 8 for UV and 4 for color, so normal and UV give 32.
         /// </summary>
         public glVertexFormat(uint primitive, bool hasNormal, bool hasTexCoord, bool hasColor)
         {
@@ -37,7 +37,7 @@ namespace GL
             this.hasNormal = hasNormal;
             this.hasTexCoord = hasTexCoord;
             this.hasColor = hasColor;
-            this.stride = 4;
+            this.stride = 12;
             if (hasNormal)
             {
                 stride += 12;
