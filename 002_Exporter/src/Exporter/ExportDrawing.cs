@@ -129,16 +129,17 @@ namespace Exporter
             if (model_common.checkByFilename(savePath1.ToLower() + "\\" + (sheetNumber + ".dwg").ToString().ToLower(), "DRAWING", out mdl_fn))
             {
 
-                writeIdPrefixInfo(
-                  doc, ftid, dic,
-                  mdl_fn
-                );
-
                 if (fv.LookupParameter("ParentViewId") != null)
                 {
-                    int vparent_id = fv.get_Parameter(BuiltInParameter.VIEWER_SHEET_NUMBER).AsInteger();
+                    int vparent_id = fv.LookupParameter("ParentViewId").AsInteger();
                     dic.Add("SheetFacadeId", vparent_id.ToString());
                 }
+
+                // The tag goes into the exported DWG before it takes its row's file name.
+                writeIdPrefixInfo(
+                  doc, ftid, dic,
+                  filename
+                );
 
                 // Renames the file to mdl_fn in the same folder. File.Move throws if a file with
                 // that name already exists.

@@ -65,8 +65,6 @@ namespace Exporter
 
             foreach (var typeName in StaticParameters.componentsIdAndInfo.Keys.ToList()) // 便利构件内的物体
             {
-                level++;
-
                 string bimtypeId = revitDoc.GetHashCode() + "-" + typeName.GetHashCode();
                 glWorkset _workset = new glWorkset()
                 {

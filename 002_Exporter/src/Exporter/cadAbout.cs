@@ -14,13 +14,15 @@ namespace Exporter
         {
             var RKName = "AutoCAD.exe";
 
-            var RK = GetRegistryKey(RKName);
-            if (RK == null)
-                return null;
+            using (var RK = GetRegistryKey(RKName))
+            {
+                if (RK == null)
+                    return null;
 
-            var progPath = Path.Combine(RK.GetValue("").ToString(), RKName);
+                var progPath = Path.Combine(RK.GetValue("").ToString(), RKName);
 
-            return progPath;
+                return progPath;
+            }
         }
 
 
@@ -40,14 +42,16 @@ namespace Exporter
             var RKName = GetAutoCADKeyName();
 
             // 获取注册表项
-            var RK = GetRegistryKey(RKName);
-            if (RK == null)
-                return null;
+            using (var RK = GetRegistryKey(RKName))
+            {
+                if (RK == null)
+                    return null;
 
-            // 获取程序目录
-            var progPath = Path.Combine(RK.GetValue("").ToString(), $"{RKName}.exe");
+                // 获取程序目录
+                var progPath = Path.Combine(RK.GetValue("").ToString(), $"{RKName}.exe");
 
-            return progPath;
+                return progPath;
+            }
         }
 
     }
