@@ -107,7 +107,7 @@ namespace OutPut
 namespace com.autodesk.model.sql
 {
     /// <summary>
-    /// The namespace that OutPut.2.cs imports; nothing of it is used.
+    /// The namespace that TreeTables.cs imports; nothing of it is used.
     /// </summary>
     internal static class model_sql
     {
