@@ -47,7 +47,7 @@ namespace revitPlugIn
         /// <summary>
         /// 进度条
         /// </summary>
-        public void UpdataUIStatus(int step, string context)
+        public void UpdateUIStatus(int step, string context)
         {
            // WPF clamps Value to the bar's range (0–100 by default), so steps that add up past the
            // maximum leave the bar at the maximum.

@@ -40,7 +40,7 @@ namespace Exporter
         /// <summary>
         /// The MD5 digest of the bytes as 32 lowercase hex digits.
         /// </summary>
-        private static string GetMD5HashFromFile(byte[] bytes)
+        private static string GetMD5Hash(byte[] bytes)
         {
             using (MD5 md5 = MD5.Create())
             {
@@ -121,7 +121,7 @@ namespace Exporter
                 ElementId viewId = command.get_3Dview(doc, null);
                 List<ElementId> views = command.get_All3Dview(doc);
                 // A model without a 3D view has nothing to walk: it writes no scene and counts 0.
-                custom.covenantName = viewId == null ? null : doc.GetElement(viewId).Name;
+                custom.viewName = viewId == null ? null : doc.GetElement(viewId).Name;
                 ExportContext context = new ExportContext(doc, new ExportOptions(), views, viewId, command.finallyFileName,
                     command.maxCount, command.visualStyle, custom, custom.levelNameElevation, command.spaceManagent, command.roomManagent);
                 if (viewId != null)

@@ -711,7 +711,7 @@ namespace Exporter
         {
             ValueChanged?.Invoke(this, e);
         }
-        public ValueEventArgs s;
+        public ValueEventArgs valueEventArgs;
         public int customizedModule_Zennolin;
 
 
@@ -728,12 +728,12 @@ namespace Exporter
 
 
         /// <summary>
-        /// Zips the folder FileToZip into ZipedFile, and File.Create overwrites an existing
+        /// Zips the folder FileToZip into ZippedFile, and File.Create overwrites an existing
         /// archive. Finish writes the central directory, so it must run before Close.
         /// </summary>
-        private void CreateZipFile(string FileToZip, string ZipedFile)
+        private void CreateZipFile(string FileToZip, string ZippedFile)
         {
-            ZipOutputStream s = new ZipOutputStream(File.Create(ZipedFile));
+            ZipOutputStream s = new ZipOutputStream(File.Create(ZippedFile));
             Compress(FileToZip, s, "");
             s.Finish();
             s.Close();
@@ -844,7 +844,7 @@ namespace Exporter
                 fs.Seek(0, SeekOrigin.Begin);
                 while (fs.Read(b, 0, b.Length) > 0)
                 {
-                    hash1 = GetMD5HashFromFile(b);
+                    hash1 = GetMD5Hash(b);
                     hash += hash1;
                     hash += "&&&";
                     // Stops at the first block whose first byte is zero, so hashing covers only
@@ -858,7 +858,7 @@ namespace Exporter
                     if (num++ == 10000)
                         break;
                 }
-                digest = GetMD5HashFromFile(Encoding.UTF8.GetBytes(hash));
+                digest = GetMD5Hash(Encoding.UTF8.GetBytes(hash));
                 fs.Close();
             }
             catch (Exception e)

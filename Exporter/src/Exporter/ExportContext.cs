@@ -68,9 +68,9 @@ namespace Exporter
             {
 
                 View view = doc1.GetElement(viewid) as View;
-                // At most one 3D view is taken, the first whose name equals covenantName; the loop
+                // At most one 3D view is taken, the first whose name equals viewName; the loop
                 // stops at the first match.
-                if (view.ViewType == ViewType.ThreeD && view.Name == customer.covenantName)
+                if (view.ViewType == ViewType.ThreeD && view.Name == customer.viewName)
                 {
                     m_exportViews.Add(viewid);
                     break;
@@ -348,10 +348,11 @@ namespace Exporter
             {
                 if (instance.mergeMesh == 1)
                 {
-                    // Below 10 meshes the threshold from ParseInstance.sao() is not parsed at all.
+                    // Below 10 meshes the threshold from ParseInstance.multithreadingMeshCount() is
+                    // not read at all.
                     if (instance.meshes.Count >= 10)
                     {
-                        if (instance.meshes.Count >= int.Parse(ParseInstance.sao()))
+                        if (instance.meshes.Count >= ParseInstance.multithreadingMeshCount())
                         {
                             var meshes = mergeMeshes(instance.meshes);
 
@@ -377,7 +378,7 @@ namespace Exporter
                                 // element key for this link.
                                 addElementToDic(linkID, node.id.Split('$')[0], node.id);
 
-                                instance.tackyhashmap.Add(mesh, node);
+                                instance.meshNodes.Add(mesh, node);
                             }
 
                         }
@@ -397,7 +398,7 @@ namespace Exporter
                             node.SetTransform(parentTransform);
                             int linkID = instance.linkID;
                             addElementToDic(linkID, node.id.Split('$')[0], node.id);
-                            instance.tackyhashmap.Add(mesh, node);
+                            instance.meshNodes.Add(mesh, node);
                         }
 
                     }
@@ -412,7 +413,7 @@ namespace Exporter
                         node.SetTransform(parentTransform);
                         int linkID = instance.linkID;
                         addElementToDic(linkID, node.id.Split('$')[0], node.id);
-                        instance.tackyhashmap.Add(mesh, node);
+                        instance.meshNodes.Add(mesh, node);
 
                     }
                 }
@@ -424,10 +425,10 @@ namespace Exporter
             }
 
             // Built after the children recurse, so it groups only the nodes this instance recorded
-            // in tackyhashmap.
+            // in meshNodes.
             glNode smashedNode = new glNode();
             smashedNode.SetTransform(parentTransform);
-            foreach (var k in instance.tackyhashmap)
+            foreach (var k in instance.meshNodes)
             {
                 smashedNode.childs.Add(k.Value.index);
             }

@@ -53,11 +53,11 @@ namespace Exporter
                             eList = new List<Element>();
                             // First() throws if the document has no project base point, so one
                             // must exist.
-                            Element BasePoint = doc.GetElement(eIds.First());
+                            Element basePoint = doc.GetElement(eIds.First());
                             // Tags the base point with csPoint, so csPoint 7 gives "dwgId:7".
                             // Setting a parameter needs an open transaction.
-                            BasePoint.get_Parameter(BuiltInParameter.BASEPOINT_SUNPATH_PARAM).Set("dwgId:" + csPoint);
-                            eList.Add(BasePoint);
+                            basePoint.get_Parameter(BuiltInParameter.BASEPOINT_SUNPATH_PARAM).Set("dwgId:" + csPoint);
+                            eList.Add(basePoint);
                             flist1 = model_common.dllExportCAD(doc, v, savePath, eList);
                         }
                     }

@@ -11,7 +11,7 @@ namespace Exporter
         /// </summary>
         static void writeInstance(MyInstance ins, MyInstance parent, int depth)
         {
-            foreach (KeyValuePair<glMesh, glNode> pair in ins.tackyhashmap)
+            foreach (KeyValuePair<glMesh, glNode> pair in ins.meshNodes)
             {
                 pair.Value.index = counter++;
                 scene.nodes.Add(pair.Value);

@@ -24,9 +24,9 @@ namespace Exporter
         /// <summary>
         /// The mesh count from which an instance's nodes are made on several threads.
         /// </summary>
-        public static string sao()
+        public static int multithreadingMeshCount()
         {
-            return "100";
+            return 100;
         }
 
         /// <summary>
@@ -45,7 +45,7 @@ namespace Exporter
                 {
                     node.mtlIndex = getMaterial(mesh.indices, mesh.mtl_k);
                     addElementToDic(instance.linkID, node.id.Split('$')[0], node.id);
-                    instance.tackyhashmap.Add(mesh, node);
+                    instance.meshNodes.Add(mesh, node);
                 }
             });
         }

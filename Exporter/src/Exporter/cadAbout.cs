@@ -10,7 +10,7 @@ namespace Exporter
             return "AutoCAD Application";
         }
 
-        private string GetAutoCadConsoleLoaction()
+        private string GetAutoCadConsoleLocation()
         {
             var RKName = "AutoCAD.exe";
 
@@ -37,7 +37,7 @@ namespace Exporter
             return rk;
         }
 
-        private string GetAutoCadLoaction()
+        private string GetAutoCadLocation()
         {
             var RKName = GetAutoCADKeyName();
 

@@ -47,7 +47,7 @@ namespace Exporter
         internal List<string> listRevitId_Parametric;
         internal Dictionary<string, string> levelNameElevation;
         internal string masterModelName;
-        internal string covenantName;
+        internal string viewName;
 
 
         public bool isPlugIn;
