@@ -30,7 +30,7 @@ namespace Exporter.Tests
         public void CentralizeMovesTheEyeByHalfTheScaledBox()
         {
             glView view = new glView { eye = new double[] { 2, 0, 1 } };
-            view.centeralize(new float[] { 0, 0, 0, 10, 4, 2 }, 2);
+            view.centralize(new float[] { 0, 0, 0, 10, 4, 2 }, 2);
 
             Assert.Equal(new double[] { 8, 4, 1 }, view.eye);
             Assert.Equal(8, view.height);

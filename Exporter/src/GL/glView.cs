@@ -29,7 +29,7 @@ namespace GL
         /// coordinate is negated, then moved by half the scaled extent: x 0..10, scale 1, eye 2
         /// gives 3.
         /// </summary>
-        public void centeralize(float[] bbox, float unitScaling)
+        public void centralize(float[] bbox, float unitScaling)
         {
             double xSize = (bbox[3] - bbox[0]) * unitScaling;
             double ySize = (bbox[4] - bbox[1]) * unitScaling;
