@@ -86,8 +86,7 @@ namespace revitPlugIn
 		{
 			get
 			{
-				bool flag = this.versionNumber == null;
-				if (flag)
+				if (this.versionNumber == null)
 				{
 					FileVersionInfo versionInfo = FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location);
 					this.versionNumber = versionInfo.FileVersion;
@@ -110,8 +109,7 @@ namespace revitPlugIn
 			foreach (FileInfo fileInfo in directoryInfo.GetFiles())
 			{
 				string text = Path.Combine(target, fileInfo.Name);
-				bool exists = File.Exists(text);
-				if (!exists || overwrite)
+				if (!File.Exists(text) || overwrite)
 				{
 					fileInfo.CopyTo(text, overwrite);
 				}
@@ -130,9 +128,8 @@ namespace revitPlugIn
 		{
 			using (FileStream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
 			{
-				FileStream inputStream = fileStream;
 				Crc32 crc = new Crc32();
-				crc.Update(new BinaryReader(inputStream).ReadBytes((int)inputStream.Length));
+				crc.Update(new BinaryReader(fileStream).ReadBytes((int)fileStream.Length));
 				string text = crc.Value.ToString("X2");
 				while (text.Length < 8)
 				{

@@ -169,23 +169,18 @@ namespace revitPlugIn
 		/// </summary>
 		private static parameterConfig parseParameterConfig(string jsonPath)
 		{
-			StreamReader streamReader = new StreamReader(jsonPath);
-			string @string = Encoding.UTF8.GetString(File.ReadAllBytes(jsonPath));
-			streamReader.Close();
-			parameterConfig parameterConfig = JsonConvert.DeserializeObject<parameterConfig>(@string);
+			string json = Encoding.UTF8.GetString(File.ReadAllBytes(jsonPath));
+			parameterConfig parameterConfig = JsonConvert.DeserializeObject<parameterConfig>(json);
 			parameterConfig.schedule = 1;
-			bool flag = parameterConfig.spaceManagent == 0 || parameterConfig.spaceManagent == 2;
-			if (flag)
+			if (parameterConfig.spaceManagent == 0 || parameterConfig.spaceManagent == 2)
 			{
 				parameterConfig.spaceManagent = 0;
 			}
-			bool flag2 = parameterConfig.roomManagent == 0 || parameterConfig.roomManagent == 2;
-			if (flag2)
+			if (parameterConfig.roomManagent == 0 || parameterConfig.roomManagent == 2)
 			{
 				parameterConfig.roomManagent = 0;
 			}
-			bool flag3 = parameterConfig.isInstance == 0 || parameterConfig.isInstance == 2;
-			if (flag3)
+			if (parameterConfig.isInstance == 0 || parameterConfig.isInstance == 2)
 			{
 				parameterConfig.isInstance = 0;
 			}

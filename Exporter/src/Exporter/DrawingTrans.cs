@@ -24,23 +24,17 @@ namespace Exporter
         /// </summary>
         public void DrawingTranscoding(string modelname, string fullPath)
         {
-            bool contailsFlag_1 = modelname.Contains("+");
-            bool contailsFlag_2 = modelname.Contains("AC-");
-            bool contailsFlag_3 = modelname.Contains("(");
-            bool contailsFlag_4 = modelname.Contains(")");
-            bool contailsFlag_5 = modelname.Contains("-");
-
             // ASCII '+', '-', '(' and ')' become their full-width forms, e.g. "A-1(2)" turns into
             // "A－1（2）"; the path below uses the converted name.
-            if (contailsFlag_1)
+            if (modelname.Contains("+"))
                 modelname = modelname.Replace("+", "＋");
-            if (contailsFlag_2)
+            if (modelname.Contains("AC-"))
                 modelname = modelname.Replace("AC-", "AC－");
-            if (contailsFlag_3)
+            if (modelname.Contains("("))
                 modelname = modelname.Replace("(", "（");
-            if (contailsFlag_4)
+            if (modelname.Contains(")"))
                 modelname = modelname.Replace(")", "）");
-            if (contailsFlag_5)
+            if (modelname.Contains("-"))
                 modelname = modelname.Replace("-", "－");
 
 

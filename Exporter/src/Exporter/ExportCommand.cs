@@ -146,10 +146,9 @@ namespace Exporter
             // create it.
             if (compress)
             {
-                string tempPath = outDirectory;
-                if (!Directory.Exists(tempPath))
+                if (!Directory.Exists(outDirectory))
                 {
-                    Directory.CreateDirectory(tempPath);
+                    Directory.CreateDirectory(outDirectory);
                 }
             }
             parseRevitFileInfo(doc);
@@ -571,7 +570,7 @@ namespace Exporter
                     }
                     // The copy, not the original, is returned, so the source view's settings stay
                     // untouched.
-                    ElementId view = ((View)doc.GetElement(coordinate.Id)).Duplicate(ViewDuplicateOption.WithDetailing);
+                    ElementId view = coordinate.Duplicate(ViewDuplicateOption.WithDetailing);
                     ((View3D)doc.GetElement(view)).ViewTemplateId = viewTemplateId;
                     return view;
                 }
@@ -596,7 +595,7 @@ namespace Exporter
                             break;
                         }
                     }
-                    ElementId viewDuplicateId = ((View)doc.GetElement(view.Id)).Duplicate(ViewDuplicateOption.WithDetailing);
+                    ElementId viewDuplicateId = view.Duplicate(ViewDuplicateOption.WithDetailing);
                     ((View3D)doc.GetElement(viewDuplicateId)).ViewTemplateId = viewTemplateId;
 
                     return viewDuplicateId;
@@ -625,9 +624,7 @@ namespace Exporter
                     List<ElementId> cameraList = new List<ElementId>();
                     foreach (Element e in cameras)
                     {
-                        // Skips any id whose integer value is -1, the value of
-                        // ElementId.InvalidElementId.
-                        if (e.Id.IntegerValue != -1)
+                        if (e.Id.IntegerValue != ElementId.InvalidElementId.IntegerValue)
                         {
                             cameraList.Add(e.Id);
                         }
@@ -650,7 +647,7 @@ namespace Exporter
                             break;
                         }
                     }
-                    ElementId view = ((View)doc.GetElement(coordinate.Id)).Duplicate(ViewDuplicateOption.WithDetailing);
+                    ElementId view = coordinate.Duplicate(ViewDuplicateOption.WithDetailing);
                     ((View3D)doc.GetElement(view)).ViewTemplateId = viewTemplateId;
                     List<ElementId> cameraList = new List<ElementId>();
                     // Collected after the duplicate so the new view appears in the list.
@@ -658,7 +655,7 @@ namespace Exporter
                   .Cast<View3D>().Where(q => q.IsTemplate == false && q.IsPerspective == false).ToList<Element>();
                     foreach (Element e in cameracopy)
                     {
-                        if (e.Id.IntegerValue != -1)
+                        if (e.Id.IntegerValue != ElementId.InvalidElementId.IntegerValue)
                         {
                             cameraList.Add(e.Id);
                         }
@@ -685,14 +682,14 @@ namespace Exporter
                             break;
                         }
                     }
-                    ElementId viewDuplicateId = ((View)doc.GetElement(view.Id)).Duplicate(ViewDuplicateOption.WithDetailing);
+                    ElementId viewDuplicateId = view.Duplicate(ViewDuplicateOption.WithDetailing);
                     ((View3D)doc.GetElement(viewDuplicateId)).ViewTemplateId = viewTemplateId;
                     ICollection<Element> cameracopy = new FilteredElementCollector(doc).WhereElementIsNotElementType().OfClass(typeof(View3D))
                 .Cast<View3D>().Where(q => q.IsTemplate == false && q.IsPerspective == false).ToList<Element>();
                     List<ElementId> cameraList = new List<ElementId>();
                     foreach (Element e in cameracopy)
                     {
-                        if (e.Id.IntegerValue != -1)
+                        if (e.Id.IntegerValue != ElementId.InvalidElementId.IntegerValue)
                         {
                             cameraList.Add(e.Id);
                         }
@@ -833,7 +830,6 @@ namespace Exporter
         private string GetHash(string tempPath)
         {
             string hash = string.Empty;
-            string hash1 = string.Empty;
             string digest = string.Empty;
             int num = 1;
             byte[] b = new byte[255];
@@ -844,17 +840,16 @@ namespace Exporter
                 fs.Seek(0, SeekOrigin.Begin);
                 while (fs.Read(b, 0, b.Length) > 0)
                 {
-                    hash1 = GetMD5Hash(b);
-                    hash += hash1;
+                    hash += GetMD5Hash(b);
                     hash += "&&&";
                     // Stops at the first block whose first byte is zero, so hashing covers only
                     // the blocks up to and including it.
-                    if (b[0] == 00)
+                    if (b[0] == 0)
                     {
                         break;
                     }
                     // Cleared so the next read sets the first byte afresh.
-                    b[0] = 00;
+                    b[0] = 0;
                     if (num++ == 10000)
                         break;
                 }

@@ -199,8 +199,7 @@ namespace Exporter
                     }
                     verticesOffset += mesh.meta.vertices_count * 3;
 
-                    glBbox_t bbox = mesh.union();
-                    newBbox = newBbox.union(bbox);
+                    newBbox = newBbox.union(mesh.union());
 
                     numBytes += mesh.numBytes;
                 }
@@ -290,7 +289,7 @@ namespace Exporter
 
                 // A ushort index buffer cannot address more than 65535 entries, so a group that
                 // would exceed it is left unmerged.
-                if (numIndices > 65535)
+                if (numIndices > ushort.MaxValue)
                 {
                     result.AddRange(meshesToBeMerged);
                     for (int j = i; j < meshes.Count; ++j)
@@ -310,8 +309,7 @@ namespace Exporter
 
                 foreach (var m in meshesToBeMerged)
                 {
-                    var nodes = m.nodes;
-                    newNodes.AddRange(nodes);
+                    newNodes.AddRange(m.nodes);
 
                     // Every merged source now points back to slot i, where the joined mesh is
                     // stored.
@@ -336,8 +334,7 @@ namespace Exporter
         private void createNodesInInstance(MyInstance instance, Transform parentTransform)
         {
             glTransform glTransform = new glTransform();
-            var itransform = instance.transform;
-            glTransform.setTransform(itransform);
+            glTransform.setTransform(instance.transform);
             glTransform.setParent(parentTransform);
 
             // The composed transform replaces the parent's, so every child and node below is
@@ -373,10 +370,9 @@ namespace Exporter
                                 node.mtlIndex = getMaterial(mesh.indices, mesh.mtl_k);
                                 mesh.asNodeOf(node);
                                 node.SetTransform(parentTransform);
-                                int linkID = instance.linkID;
                                 // The part of the node id before the first '$' is used as the
                                 // element key for this link.
-                                addElementToDic(linkID, node.id.Split('$')[0], node.id);
+                                addElementToDic(instance.linkID, node.id.Split('$')[0], node.id);
 
                                 instance.meshNodes.Add(mesh, node);
                             }
@@ -396,8 +392,7 @@ namespace Exporter
                             node.mtlIndex = getMaterial(mesh.indices, mesh.mtl_k);
                             mesh.asNodeOf(node);
                             node.SetTransform(parentTransform);
-                            int linkID = instance.linkID;
-                            addElementToDic(linkID, node.id.Split('$')[0], node.id);
+                            addElementToDic(instance.linkID, node.id.Split('$')[0], node.id);
                             instance.meshNodes.Add(mesh, node);
                         }
 
@@ -411,8 +406,7 @@ namespace Exporter
                         node.mtlIndex = getMaterial(mesh.indices, mesh.mtl_k);
                         mesh.asNodeOf(node);
                         node.SetTransform(parentTransform);
-                        int linkID = instance.linkID;
-                        addElementToDic(linkID, node.id.Split('$')[0], node.id);
+                        addElementToDic(instance.linkID, node.id.Split('$')[0], node.id);
                         instance.meshNodes.Add(mesh, node);
 
                     }

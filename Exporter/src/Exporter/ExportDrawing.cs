@@ -116,17 +116,16 @@ namespace Exporter
                 return;
             }
 
-            var drwNumber = sheetNumber;
             var drwName = fv.Name;
 
             Dictionary<string, string> dic = new Dictionary<string, string>();
 
             //注入编码
-            int ftid = BuiltInCategory.OST_Sheets.GetHashCode();
+            int ftid = (int)BuiltInCategory.OST_Sheets;
             // Joins number and name with "@", for example "A101@Ground Floor".
-            dic.Add("SheetNameNumber", drwNumber + "@" + drwName);
+            dic.Add("SheetNameNumber", sheetNumber + "@" + drwName);
             
-            if (model_common.checkByFilename(savePath1.ToLower() + "\\" + (sheetNumber + ".dwg").ToString().ToLower(), "DRAWING", out mdl_fn))
+            if (model_common.checkByFilename(savePath1.ToLower() + "\\" + (sheetNumber + ".dwg").ToLower(), "DRAWING", out mdl_fn))
             {
 
                 if (fv.LookupParameter("ParentViewId") != null)
@@ -151,7 +150,7 @@ namespace Exporter
                 dic.Clear();
 
                 //注入编码
-                dic.Add("SheetNameNumber", drwNumber + "@" + drwName);
+                dic.Add("SheetNameNumber", sheetNumber + "@" + drwName);
                 writeIdPrefixInfo(
                   doc, ftid, dic,
                   filename
@@ -166,7 +165,6 @@ namespace Exporter
         /// </summary>
         private void writeIdPrefixInfo(Document doc, int ftid, Dictionary<string, string> dic, string filename)
         {           
-            var DwgHeaderMsg = dic;            
             using (var sww = new StreamWriter(filename, true))
             {
                 // 尾部写入开关
@@ -176,10 +174,10 @@ namespace Exporter
                 sww.WriteLine("CATEGORY=" + ftid.ToString());
 
                 // header where exist
-                if (DwgHeaderMsg != null)
+                if (dic != null)
                 {
                     string mappingInfo = null;
-                    foreach (var i in DwgHeaderMsg.Keys)
+                    foreach (var i in dic.Keys)
                     {
                         if (i == null)
                             continue;
@@ -191,9 +189,9 @@ namespace Exporter
                         if (k == -1)
                         {
                             if (mappingInfo != null)
-                                mappingInfo += "&" + i + "=" + DwgHeaderMsg[i];
+                                mappingInfo += "&" + i + "=" + dic[i];
                             else
-                                mappingInfo = i + "=" + DwgHeaderMsg[i];
+                                mappingInfo = i + "=" + dic[i];
                             continue;
                         }
 

@@ -59,13 +59,12 @@ namespace Exporter
                 idContainer.Add(element);
             }
 
-            Document revitDoc = document;
             // Must run before the loop below, which reads StaticParameters.componentsIdAndInfo.
-            StaticParameters.SaveRevitData(revitDoc, idContainer, allelements);
+            StaticParameters.SaveRevitData(document, idContainer, allelements);
 
             foreach (var typeName in StaticParameters.componentsIdAndInfo.Keys.ToList()) // 便利构件内的物体
             {
-                string bimtypeId = revitDoc.GetHashCode() + "-" + typeName.GetHashCode();
+                string bimtypeId = document.GetHashCode() + "-" + typeName.GetHashCode();
                 glWorkset _workset = new glWorkset()
                 {
                     id = rootWorkset.id + "-" + typeName + "-" + bimtypeId,
@@ -78,9 +77,8 @@ namespace Exporter
                 worksets.Add(_workset);
 
                 var ifcElementList = StaticParameters.componentsIdAndInfo[typeName];
-                foreach (var ifcelement in ifcElementList)
+                foreach (var ifcElement in ifcElementList)
                 {
-                    var ifcElement = ifcelement as Element;
                     var uniqueformat = StaticParameters.IfcToUnique(ifcElement.UniqueId);
                     glWorksetElement ele = new glWorksetElement();
                     // Only id nests under the type entry; uniqueId keeps the raw UniqueId, not the

@@ -78,9 +78,7 @@ namespace GL
 
         public void ifViewBoxMaxMin(double a, double b, double g)
         {
-            XYZ xyz = new XYZ(a, b, g);
-
-            ifViewBoxMaxMin_IsSectionBoxActive(a, b, g, xyz.X, xyz.Y, xyz.Z);
+            ifViewBoxMaxMin_IsSectionBoxActive(a, b, g, a, b, g);
             
         }
 
@@ -112,12 +110,8 @@ namespace GL
             // leaves them as given.
             if (matr != null && matr.IsConformal && !matr.AlmostEqual(Transform.Identity))
             {
-                if (matr != null && matr.IsConformal && !matr.AlmostEqual(Transform.Identity))
-                {
-                    XYZ translation = new XYZ(matr.Origin.X, matr.Origin.Y, matr.Origin.Z);
-                    max = matr.OfVector(new XYZ(max.X, max.Y, max.Z)).Add(new XYZ(translation.X, translation.Y, translation.Z));
-                    min = matr.OfVector(new XYZ(min.X, min.Y, min.Z)).Add(new XYZ(translation.X, translation.Y, translation.Z));
-                }
+                max = matr.OfVector(max).Add(matr.Origin);
+                min = matr.OfVector(min).Add(matr.Origin);
             }
         }
 

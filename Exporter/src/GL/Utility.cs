@@ -24,10 +24,8 @@ namespace GL
                 ParameterType.Angle == paramType)
             {
                 var unitType = GetStandardDisplayUnitType(familyParam.Definition.UnitType);
-                var unitSign = GetDisplayUnitTypeSign(unitType);
-                var dispValue = UnitUtils.ConvertFromInternalUnits(value, unitType);
-                lastDispValue = dispValue;
-                lastUnitSign = unitSign;
+                lastDispValue = UnitUtils.ConvertFromInternalUnits(value, unitType);
+                lastUnitSign = GetDisplayUnitTypeSign(unitType);
                 return;
             }
             lastDispValue = 1;
@@ -46,8 +44,7 @@ namespace GL
             var fmtOpt = new FormatOptions(dispUnitType);
             FormatValueOptions opts = new FormatValueOptions();
             opts.SetFormatOptions(fmtOpt);
-            var valueString = param.AsValueString(opts);
-            lastDispValue = valueString;
+            lastDispValue = param.AsValueString(opts);
             lastUnitSign = GetDisplayUnitTypeSign(dispUnitType);
         }
 
@@ -58,8 +55,7 @@ namespace GL
         internal static void GetParameterUnitTypeInfo(FamilyType familyType, FamilyParameter fp,
             out object lastDispValue, out string lastUnitSign)
         {
-            var dispValue = familyType.AsValueString(fp);
-            lastDispValue = dispValue;
+            lastDispValue = familyType.AsValueString(fp);
             var valueType = fp.Definition.UnitType;
             var dispUnitType = GetStandardDisplayUnitType1(valueType);
             lastUnitSign = GetDisplayUnitTypeSign(dispUnitType);

@@ -115,7 +115,7 @@ namespace GL
                         strWords = file.EndOfStream ? null : file.ReadLine().Split(' ');
                     } while (strWords != null);
 
-                    origImage = Image.FromStream(new MemoryStream(Encoding.GetEncoding(28591).GetBytes(strContent.ToString())));
+                    origImage = Image.FromStream(new MemoryStream(Encoding.GetEncoding("iso-8859-1").GetBytes(strContent.ToString())));
                 }
             }
 

@@ -39,8 +39,7 @@ namespace GL
         public override bool Equals(object a)
         {
             glRoom room = a as glRoom;
-            bool ret = (room != null && Id == room.Id);
-            return ret;
+            return room != null && Id == room.Id;
         }
 
         public override int GetHashCode()

@@ -95,12 +95,7 @@ namespace GL
         /// </summary>
         public bool isEmpty()
         {
-            bool flag = false;
-            if (meshes.Count == 0 && materials.Count == 0 && textures.Count == 0 && layers.Count == 0 && views.Count == 0)
-            {
-                flag = true;
-            }
-            return flag;
+            return meshes.Count == 0 && materials.Count == 0 && textures.Count == 0 && layers.Count == 0 && views.Count == 0;
         }
     }
 }

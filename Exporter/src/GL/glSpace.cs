@@ -39,8 +39,7 @@ namespace GL
         public override bool Equals(object a)
         {
             glSpace space = a as glSpace;
-            bool ret = (space != null && Id == space.Id);
-            return ret;
+            return space != null && Id == space.Id;
         }
 
         public override int GetHashCode()
