@@ -108,15 +108,15 @@ namespace revitPlugIn
 			DirectoryInfo directoryInfo = new DirectoryInfo(source);
 			foreach (FileInfo fileInfo in directoryInfo.GetFiles())
 			{
-				string text = Path.Combine(target, fileInfo.Name);
-				if (!File.Exists(text) || overwrite)
+				string targetFile = Path.Combine(target, fileInfo.Name);
+				if (!File.Exists(targetFile) || overwrite)
 				{
-					fileInfo.CopyTo(text, overwrite);
+					fileInfo.CopyTo(targetFile, overwrite);
 				}
 			}
-			foreach (DirectoryInfo directoryInfo2 in directoryInfo.GetDirectories())
+			foreach (DirectoryInfo subdirectory in directoryInfo.GetDirectories())
 			{
-				this.copyFile(Path.Combine(source, directoryInfo2.Name), Path.Combine(target, directoryInfo2.Name), overwrite);
+				this.copyFile(Path.Combine(source, subdirectory.Name), Path.Combine(target, subdirectory.Name), overwrite);
 			}
 		}
 		/// <summary>
@@ -130,13 +130,13 @@ namespace revitPlugIn
 			{
 				Crc32 crc = new Crc32();
 				crc.Update(new BinaryReader(fileStream).ReadBytes((int)fileStream.Length));
-				string text = crc.Value.ToString("X2");
-				while (text.Length < 8)
+				string hash = crc.Value.ToString("X2");
+				while (hash.Length < 8)
 				{
-					text = "0" + text;
+					hash = "0" + hash;
 				}
 				fileStream.Close();
-				return text;
+				return hash;
 			}
 		}
 

@@ -34,9 +34,9 @@ namespace revitPlugIn
 		public resources parseResourcesJson(string jsonPath)
 		{
 			StreamReader streamReader = new StreamReader(jsonPath);
-			string text = streamReader.ReadToEnd();
+			string json = streamReader.ReadToEnd();
 			streamReader.Close();
-			return JsonConvert.DeserializeObject<resources>(text);
+			return JsonConvert.DeserializeObject<resources>(json);
 		}
 
 		/// <summary>

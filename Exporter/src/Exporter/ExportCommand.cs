@@ -188,8 +188,7 @@ namespace Exporter
         {
             Dictionary<string, string> nameElevation = new Dictionary<string, string>();
 
-            FilteredElementCollector collector = new FilteredElementCollector(doc);
-            ICollection<Element> levels = collector.OfCategory(BuiltInCategory.OST_Levels).ToElements();
+            ICollection<Element> levels = new FilteredElementCollector(doc).OfCategory(BuiltInCategory.OST_Levels).ToElements();
             foreach (Level l in levels)
             {
                 // Dictionary.Add throws ArgumentException if two elements share a name.
@@ -323,8 +322,7 @@ namespace Exporter
         /// </summary>
         private BasePoint getProjectBasePoint(Document doc, ref List<double> locationPoint)
         {
-            FilteredElementCollector coll1 = new FilteredElementCollector(doc);
-            ICollection<Element> coll = coll1.OfClass(typeof(BasePoint)).ToElements();
+            ICollection<Element> coll = new FilteredElementCollector(doc).OfClass(typeof(BasePoint)).ToElements();
             BasePoint projectBasePoint = null;
             BasePoint surveyPoint = null;
             foreach (Element q in coll)
@@ -493,13 +491,13 @@ namespace Exporter
             }
             // FileMode.Create truncates any earlier file, so the JSON replaces it.
             // Encoding.GetBytes writes no byte-order mark.
-            using (FileStream file2 = new FileStream(createFileJsonPath + "\\modelConfig.json", FileMode.Create, FileAccess.Write))
+            using (FileStream modelConfigFile = new FileStream(createFileJsonPath + "\\modelConfig.json", FileMode.Create, FileAccess.Write))
             {
                 string str = Newtonsoft.Json.JsonConvert.SerializeObject(jsonA, Newtonsoft.Json.Formatting.Indented);
-                byte[] bytestr3 = Encoding.GetEncoding("UTF-8").GetBytes(str);
-                file2.Write(bytestr3, 0, bytestr3.Length);
-                file2.Flush();
-                file2.Close();
+                byte[] bytes = Encoding.GetEncoding("UTF-8").GetBytes(str);
+                modelConfigFile.Write(bytes, 0, bytes.Length);
+                modelConfigFile.Flush();
+                modelConfigFile.Close();
             }
             // Only the json folder above is created; this stream throws DirectoryNotFoundException
             // if data\config is missing under OutPutpath.
@@ -514,8 +512,8 @@ namespace Exporter
                     jsonsoftware.Add(jo);
                 }
                 string str = Newtonsoft.Json.JsonConvert.SerializeObject(jsonsoftware, Newtonsoft.Json.Formatting.Indented);
-                byte[] bytestr3 = Encoding.GetEncoding("UTF-8").GetBytes(str);
-                needsoftwarejson.Write(bytestr3, 0, bytestr3.Length);
+                byte[] bytes = Encoding.GetEncoding("UTF-8").GetBytes(str);
+                needsoftwarejson.Write(bytes, 0, bytes.Length);
                 needsoftwarejson.Flush();
                 needsoftwarejson.Close();
             }
@@ -527,18 +525,17 @@ namespace Exporter
         /// </summary>
         private ElementId get_3Dview(Document doc, String filter)
         {
-            FilteredElementCollector collector3 = new FilteredElementCollector(doc);
-            ICollection<Element> cameras = collector3.WhereElementIsNotElementType().OfClass(typeof(View3D))
+            ICollection<Element> cameras = new FilteredElementCollector(doc).WhereElementIsNotElementType().OfClass(typeof(View3D))
                 .Cast<View3D>().Where(q => q.IsTemplate == false && q.IsPerspective == false).ToList<Element>();
 
             // A null filter skips name matching; a filter matching nothing falls through to the
             // defaults.
             if (filter != null)
             {
-                List<View3D> cameras2 = cameras.Where(q => q.Name.Contains(filter)).Cast<View3D>().ToList();
-                if (cameras2.Count > 0)
+                List<View3D> matching = cameras.Where(q => q.Name.Contains(filter)).Cast<View3D>().ToList();
+                if (matching.Count > 0)
                 {
-                    View3D view3D = cameras2.ElementAt(0);
+                    View3D view3D = matching.ElementAt(0);
                     return view3D.Id;
                 }
             }
@@ -554,8 +551,7 @@ namespace Exporter
                 View3D coordinate = (View3D)cameras.FirstOrDefault(q => q.Name.Contains("Coordinate") || q.Name.Contains("协调"));
                 if (coordinate != null)
                 {
-                    FilteredElementCollector collector4 = new FilteredElementCollector(doc);
-                    ICollection<Element> viewTemplates = collector4.WhereElementIsNotElementType().OfClass(typeof(View3D))
+                    ICollection<Element> viewTemplates = new FilteredElementCollector(doc).WhereElementIsNotElementType().OfClass(typeof(View3D))
                         .Cast<View3D>().Where(q => q.IsTemplate == true).ToList<Element>();
                     // The first template whose name contains "HOK" is applied; if there is none,
                     // InvalidElementId leaves the copy without a template.
@@ -583,8 +579,7 @@ namespace Exporter
                     {
                         return null;
                     }
-                    FilteredElementCollector collector4 = new FilteredElementCollector(doc);
-                    ICollection<Element> viewTemplates = collector4.WhereElementIsNotElementType().OfClass(typeof(View3D))
+                    ICollection<Element> viewTemplates = new FilteredElementCollector(doc).WhereElementIsNotElementType().OfClass(typeof(View3D))
                         .Cast<View3D>().Where(q => q.IsTemplate == true).ToList<Element>();
                     ElementId viewTemplateId = ElementId.InvalidElementId;
                     foreach (Element e in viewTemplates)
@@ -611,8 +606,7 @@ namespace Exporter
         /// </summary>
         private List<ElementId> get_All3Dview(Document doc)
         {
-            FilteredElementCollector collector3 = new FilteredElementCollector(doc);
-            ICollection<Element> cameras = collector3.WhereElementIsNotElementType().OfClass(typeof(View3D))
+            ICollection<Element> cameras = new FilteredElementCollector(doc).WhereElementIsNotElementType().OfClass(typeof(View3D))
                 .Cast<View3D>().Where(q => q.IsTemplate == false && q.IsPerspective == false).ToList<Element>();
 
             if (cameras != null)
@@ -635,8 +629,7 @@ namespace Exporter
                 View3D coordinate = (View3D)cameras.FirstOrDefault(q => q.Name.Contains("Coordinate") || q.Name.Contains("协调"));
                 if (coordinate != null)
                 {
-                    FilteredElementCollector collector4 = new FilteredElementCollector(doc);
-                    ICollection<Element> viewTemplates = collector4.WhereElementIsNotElementType().OfClass(typeof(View3D))
+                    ICollection<Element> viewTemplates = new FilteredElementCollector(doc).WhereElementIsNotElementType().OfClass(typeof(View3D))
                         .Cast<View3D>().Where(q => q.IsTemplate == true).ToList<Element>();
                     ElementId viewTemplateId = ElementId.InvalidElementId;
                     foreach (Element e in viewTemplates)
@@ -670,8 +663,7 @@ namespace Exporter
                     {
                         return new List<ElementId>();
                     }
-                    FilteredElementCollector collector4 = new FilteredElementCollector(doc);
-                    ICollection<Element> viewTemplates = collector4.WhereElementIsNotElementType().OfClass(typeof(View3D))
+                    ICollection<Element> viewTemplates = new FilteredElementCollector(doc).WhereElementIsNotElementType().OfClass(typeof(View3D))
                         .Cast<View3D>().Where(q => q.IsTemplate == true).ToList<Element>();
                     ElementId viewTemplateId = ElementId.InvalidElementId;
                     foreach (Element e in viewTemplates)
