@@ -170,7 +170,7 @@ namespace Exporter
                 // 尾部写入开关
                 sww.Write(System.Environment.NewLine);
                 sww.WriteLine("$EXTENADDRESSPOINT");
-                sww.WriteLine($"tag=$EXTENTADDRESS");
+                sww.WriteLine("tag=$EXTENTADDRESS");
                 sww.WriteLine("CATEGORY=" + ftid.ToString());
 
                 // header where exist
